@@ -5,7 +5,7 @@ public class EnemyHandler : MonoBehaviour
     #region Variables
 
     public GameObject EyeSight;
-    public EnemyMovementType UnitMovementType;
+    public EnemyType1 UnitMovementType;
     public Transform EnemyRoute;
     public Material[] SoldierMaterials;
     public EnemyWeapons[] Weapons;

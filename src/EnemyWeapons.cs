@@ -25,3 +25,15 @@ public class EnemyWeapons {
 	public float BulletShootingDelay = 5.0f;
 	public int BulletDamage = 10;
 }
+
+/// <summary>
+/// In the order EnemyHandler indexes its Weapons.
+/// </summary>
+public enum EnemyWeaponType
+{
+    Fist,
+    Bat,
+    Pistol,
+    Shotgun,
+    Rifle
+}

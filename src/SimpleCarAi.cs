@@ -453,3 +453,13 @@ public class VehicleSensors
     public float FrontSensorsSideDist = 1f;
     public float FrontSensorsAngle = 30f;
 }
+
+/// <summary>
+/// What a car does after the last point of its path.
+/// </summary>
+public enum EndPointDecision
+{
+    Loop,
+    ReverseLoop,
+    Respawn
+}

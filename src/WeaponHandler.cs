@@ -6,7 +6,7 @@ using UnityStandardAssets.CrossPlatformInput;
 public class WeaponHandler : MonoBehaviour
 {
     #region Public Variables
-    public PlayerWeapons[] Weapons;
+    public EnemyWeapons[] Weapons;
     public bool ikActive;
     public IKPointsClass IKHandPoints;
     public bool IsAiming;
