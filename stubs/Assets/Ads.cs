@@ -6,7 +6,7 @@ public class AdmobManager : MonoBehaviour
 {
     public static AdmobManager instance;
 
-    public int InterstitialsShown;
+    public static int InterstitialsShown;
     private bool isInterstitialLoaded;
 
     void Awake()

@@ -59,6 +59,7 @@ namespace UnityEngine
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
+            InitSerialized(c);
             m_Components.Add(c);
             if (activeInHierarchy && c is MonoBehaviour mb) Runtime.AwakeAndEnable(mb);
             return c;

@@ -138,6 +138,33 @@ namespace UnityEngine
             CopyFields(v, n, t, map);
             return n;
         }
+
+        /// <summary>
+        /// As Unity's serializer does for a new script: null arrays, lists, strings and serializable
+        /// classes in its serialized fields become empty values.
+        /// </summary>
+        internal static void InitSerialized(object target)
+        {
+            for (Type t = target.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || f.GetValue(target) != null) continue;
+                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(target, string.Empty);
+                    else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+                    else if (!ft.IsValueType && !typeof(Object).IsAssignableFrom(ft) && (ft.Attributes & TypeAttributes.Serializable) != 0
+                        && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        object value = Activator.CreateInstance(ft);
+                        InitSerialized(value);
+                        f.SetValue(target, value);
+                    }
+                }
+            }
+        }
         #endregion
 
         #region Destroy / Find
