@@ -46,6 +46,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         [NonSerialized] internal bool m_Awoken, m_OnEnableCalled, m_Started;
+        [NonSerialized] internal Action[] m_Frame;
 
         public void Invoke(string methodName, float time) { Runtime.AddInvoke(this, methodName, time); }
         public void CancelInvoke() { Runtime.CancelInvokes(this, null); }

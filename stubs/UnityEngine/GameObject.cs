@@ -61,6 +61,7 @@ namespace UnityEngine
             c.m_GameObject = this;
             InitSerialized(c);
             m_Components.Add(c);
+            Runtime.s_Version++;
             if (activeInHierarchy && c is MonoBehaviour mb) Runtime.AwakeAndEnable(mb);
             return c;
         }

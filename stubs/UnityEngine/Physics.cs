@@ -7,7 +7,20 @@ namespace UnityEngine
     public class Collider : Component
     {
         bool m_Enabled = true;
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        [NonSerialized] int m_BoundsVersion = -1;
+        [NonSerialized] Bounds m_Bounds;
+
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; Runtime.s_Version++; } }
+
+        /// <summary>The world box, kept until any transform moves.</summary>
+        internal Bounds CachedBounds
+        {
+            get
+            {
+                if (m_BoundsVersion != Transform.s_PoseVersion) { m_Bounds = bounds; m_BoundsVersion = Transform.s_PoseVersion; }
+                return m_Bounds;
+            }
+        }
         public bool isTrigger { get; set; }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
@@ -16,25 +29,27 @@ namespace UnityEngine
 
         internal Bounds Box(Vector3 center, Vector3 size)
         {
-            Vector3 h = size * 0.5f;
-            var b = new Bounds(transform.TransformPoint(center), Vector3.zero);
-            for (int i = 0; i < 8; i++)
-                b.Encapsulate(transform.TransformPoint(center + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z)));
-            return b;
+            Transform t = transform;
+            Vector3 h = Vector3.Scale(size * 0.5f, t.lossyScale);
+            Quaternion r = t.rotation;
+            Vector3 ax = r * new Vector3(h.x, 0, 0), ay = r * new Vector3(0, h.y, 0), az = r * new Vector3(0, 0, h.z);
+            var extents = new Vector3(Mathf.Abs(ax.x) + Mathf.Abs(ay.x) + Mathf.Abs(az.x), Mathf.Abs(ax.y) + Mathf.Abs(ay.y) + Mathf.Abs(az.y), Mathf.Abs(ax.z) + Mathf.Abs(ay.z) + Mathf.Abs(az.z));
+            return new Bounds(t.TransformPoint(center), extents * 2f);
         }
 
         internal bool Usable { get { return m_Enabled && !m_Destroyed && gameObject.activeInHierarchy && !(this is WheelCollider); } }
 
         internal virtual bool Raycast(Vector3 o, Vector3 d, out float dist, out Vector3 normal)
         {
-            return Physics.RayBox(bounds, o, d, out dist, out normal);
+            return Physics.RayBox(CachedBounds, o, d, out dist, out normal);
         }
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
+        Vector3 m_Center, m_Size = Vector3.one;
+        public Vector3 center { get { return m_Center; } set { m_Center = value; Transform.s_PoseVersion++; } }
+        public Vector3 size { get { return m_Size; } set { m_Size = value; Transform.s_PoseVersion++; } }
         public override Bounds bounds { get { return Box(center, size); } }
     }
 
@@ -43,8 +58,10 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
+        Vector3 m_Center;
+        float m_Radius = 0.5f;
+        public Vector3 center { get { return m_Center; } set { m_Center = value; Transform.s_PoseVersion++; } }
+        public float radius { get { return m_Radius; } set { m_Radius = value; Transform.s_PoseVersion++; } }
 
         float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); } }
         public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.one * 2f * WorldRadius); } }
@@ -66,9 +83,11 @@ namespace UnityEngine
 
     public class CapsuleCollider : Collider
     {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
+        Vector3 m_Center;
+        float m_Radius = 0.5f, m_Height = 2f;
+        public Vector3 center { get { return m_Center; } set { m_Center = value; Transform.s_PoseVersion++; } }
+        public float radius { get { return m_Radius; } set { m_Radius = value; Transform.s_PoseVersion++; } }
+        public float height { get { return m_Height; } set { m_Height = value; Transform.s_PoseVersion++; } }
         public int direction { get; set; } = 1;
 
         public override Bounds bounds
@@ -87,9 +106,11 @@ namespace UnityEngine
 
     public class CharacterController : Collider
     {
-        public Vector3 center { get; set; } = new Vector3(0, 1, 0);
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
+        Vector3 m_Center = new Vector3(0, 1, 0);
+        float m_Radius = 0.5f, m_Height = 2f;
+        public Vector3 center { get { return m_Center; } set { m_Center = value; Transform.s_PoseVersion++; } }
+        public float radius { get { return m_Radius; } set { m_Radius = value; Transform.s_PoseVersion++; } }
+        public float height { get { return m_Height; } set { m_Height = value; Transform.s_PoseVersion++; } }
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
 
@@ -183,7 +204,7 @@ namespace UnityEngine
             foreach (Collider c in Colliders())
             {
                 if (c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0 || (skip != null && skip(c))) continue;
-                if (c.bounds.Contains(origin)) continue;
+                if (c.CachedBounds.Contains(origin)) continue;
                 if (c.Raycast(origin, d, out float dist, out Vector3 normal) && dist <= best)
                 {
                     best = dist;
@@ -218,13 +239,20 @@ namespace UnityEngine
             return true;
         }
 
+        static List<Collider> s_Colliders = new List<Collider>();
+        static int s_CollidersVersion = -1;
+
+        /// <summary>The usable colliders, listed again only when objects or active states change.</summary>
         static List<Collider> Colliders()
         {
+            if (s_CollidersVersion == Runtime.s_Version) return s_Colliders;
             var list = new List<Collider>();
             foreach (GameObject g in Runtime.s_Objects)
                 if (g.activeInHierarchy)
                     foreach (Component c in g.m_Components)
                         if (c is Collider col && col.Usable) list.Add(col);
+            s_Colliders = list;
+            s_CollidersVersion = Runtime.s_Version;
             return list;
         }
         #endregion
@@ -311,7 +339,7 @@ namespace UnityEngine
         {
             List<Collider> cols = Colliders();
             var bounds = new Bounds[cols.Count];
-            for (int i = 0; i < cols.Count; i++) bounds[i] = cols[i].bounds;
+            for (int i = 0; i < cols.Count; i++) bounds[i] = cols[i].CachedBounds;
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < cols.Count; i++)
             {
@@ -365,7 +393,7 @@ namespace UnityEngine
                     if (c is MonoBehaviour mb && mb.m_Awoken && !mb.m_Destroyed && Runtime.Has(mb, message)) Runtime.Call(mb, message, arg);
         }
 
-        internal static void Reset() { s_Pairs.Clear(); }
+        internal static void Reset() { s_Pairs.Clear(); s_CollidersVersion = -1; }
         #endregion
     }
 }

@@ -18,13 +18,17 @@ namespace UnityEngine
         static readonly List<(Object obj, float due)> s_Destroys = new List<(Object, float)>();
         static readonly List<(MonoBehaviour mb, string method, float due)> s_Invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_Methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
         #region Registry
-        internal static void Register(GameObject g) { s_Objects.Add(g); }
+        /// <summary>Bumped whenever objects, components or active states change.</summary>
+        internal static int s_Version;
+
+        internal static void Register(GameObject g) { s_Objects.Add(g); s_Version++; }
 
         internal static void MakeAsset(GameObject g)
         {
+            s_Version++;
             g.m_IsAsset = true;
             s_Objects.Remove(g);
             foreach (Transform c in g.transform.m_Children) MakeAsset(c.gameObject);
@@ -57,11 +61,12 @@ namespace UnityEngine
         #region Messages
         static MethodInfo Method(Type type, string name)
         {
-            if (s_Methods.TryGetValue((type, name), out MethodInfo found)) return found;
+            if (!s_Methods.TryGetValue(type, out Dictionary<string, MethodInfo> table)) s_Methods[type] = table = new Dictionary<string, MethodInfo>();
+            if (table.TryGetValue(name, out MethodInfo found)) return found;
             for (Type t = type; t != null && found == null; t = t.BaseType)
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (m.Name == name && m.GetParameters().Length <= 1) { found = m; break; }
-            s_Methods[(type, name)] = found;
+            table[name] = found;
             return found;
         }
 
@@ -81,11 +86,31 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                ReportError(mb.GetType().Name + "." + name + ": " + e.InnerException.GetType().Name + ": " + e.InnerException.Message
-                    + Environment.NewLine + e.InnerException.StackTrace);
+                Report(mb, name, e.InnerException);
             }
             return true;
         }
+
+        static void Report(MonoBehaviour mb, string name, Exception e)
+        {
+            ReportError(mb.GetType().Name + "." + name + ": " + e.GetType().Name + ": " + e.Message + Environment.NewLine + e.StackTrace);
+        }
+
+        /// <summary>The per-frame messages are bound once per script, as they run every frame.</summary>
+        static Action Bound(MonoBehaviour mb, int slot, string name)
+        {
+            if (mb.m_Frame == null) mb.m_Frame = new Action[3];
+            Action a = mb.m_Frame[slot];
+            if (a == null)
+            {
+                MethodInfo m = Method(mb.GetType(), name);
+                a = m != null && m.GetParameters().Length == 0 ? (Action)m.CreateDelegate(typeof(Action), mb) : s_None;
+                mb.m_Frame[slot] = a;
+            }
+            return a;
+        }
+
+        static readonly Action s_None = () => { };
 
         internal static void ReportError(string message)
         {
@@ -110,6 +135,7 @@ namespace UnityEngine
 
         internal static void HierarchyActiveChanged(GameObject g, bool nowActive)
         {
+            s_Version++;
             if (Silent) return;
             if (nowActive) Activate(g); else Deactivate(g);
         }
@@ -227,6 +253,7 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (!obj) return;
+            s_Version++;
             if (obj is GameObject g)
             {
                 var all = new List<GameObject>();
@@ -306,10 +333,16 @@ namespace UnityEngine
             }
         }
 
-        static void CallAll(string message)
+        static void CallAll(int slot, string message)
         {
             foreach (MonoBehaviour mb in Behaviours())
-                if (mb.m_Started && !mb.m_Destroyed && mb.isActiveAndEnabled && Has(mb, message)) Call(mb, message);
+            {
+                if (!mb.m_Started || mb.m_Destroyed || !mb.isActiveAndEnabled) continue;
+                Action a = Bound(mb, slot, message);
+                if (a == s_None) continue;
+                try { a(); }
+                catch (Exception e) { Report(mb, message, e); }
+            }
         }
 
         internal static void Frame(float step)
@@ -322,15 +355,15 @@ namespace UnityEngine
             RunStarts();
             if (Time.timeScale > 0)
             {
-                CallAll("FixedUpdate");
+                CallAll(0, "FixedUpdate");
                 Physics.Simulate(Time.s_Delta);
             }
             RunStarts();
-            CallAll("Update");
+            CallAll(1, "Update");
             ProcessInvokesAndCoroutines();
             foreach (Object o in FindAll(typeof(Animator))) ((Animator)o).Tick(Time.s_Delta);
             foreach (Object o in FindAll(typeof(Animation))) ((Animation)o).Tick(Time.s_Delta);
-            CallAll("LateUpdate");
+            CallAll(2, "LateUpdate");
             foreach (var d in s_Destroys.ToArray())
                 if (d.due <= Time.s_Time) { s_Destroys.Remove(d); DestroyNow(d.obj); }
             Input.EndFrame();

@@ -29,13 +29,15 @@ namespace UnityEngine
             bool was = gameObject.activeInHierarchy;
             m_Parent?.m_Children.Remove(this);
             m_Parent = p;
+            s_PoseVersion++;
+            Runtime.s_Version++;
             p?.m_Children.Add(this);
             if (worldPositionStays)
             {
                 position = pos;
                 rotation = rot;
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
             if (p != null && p.gameObject.m_IsAsset) Runtime.MakeAsset(gameObject);
             if (was != gameObject.activeInHierarchy) Runtime.HierarchyActiveChanged(gameObject, !was);
@@ -84,20 +86,23 @@ namespace UnityEngine
         #endregion
 
         #region Pose
-        public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
-        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
+        /// <summary>Bumped on every pose change anywhere, so cached world boxes know when to refresh.</summary>
+        internal static int s_PoseVersion;
+
+        public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; s_PoseVersion++; } }
+        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; s_PoseVersion++; } }
+        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; s_PoseVersion++; } }
 
         public Vector3 position
         {
             get { return m_Parent == null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition); }
-            set { m_LocalPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value); }
+            set { localPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value); }
         }
 
         public Quaternion rotation
         {
             get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
-            set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
+            set { localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
         public Vector3 lossyScale
@@ -106,7 +111,7 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public Vector3 forward
         {
