@@ -5,8 +5,8 @@ namespace EVP
 {
     /// <summary>
     /// While enabled it drives its Rigidbody each fixed step: throttle speeds it up along its forward
-    /// up to a top speed, negative throttle reverses, brake and handbrake slow it, and steer turns it
-    /// in proportion to its speed.
+    /// up to a top speed, negative throttle reverses, with none it coasts to a stop, brake and
+    /// handbrake slow it, and steer turns it in proportion to its speed.
     /// </summary>
     public class VehicleController : MonoBehaviour
     {
@@ -14,6 +14,7 @@ namespace EVP
         public float MaxSpeedReverse = 8f;
         public float Acceleration = 8f;
         public float BrakeDeceleration = 20f;
+        public float CoastDeceleration = 2f;
         public float TurnDegreesPerMetre = 3f;
 
         [HideInInspector] public float steerInput;
@@ -38,10 +39,12 @@ namespace EVP
             float speed = Vector3.Dot(rb.velocity, transform.forward);
             float dt = Time.deltaTime;
 
-            if (throttleInput > 0)
-                speed = Mathf.MoveTowards(speed, MaxSpeedForward, Acceleration * throttleInput * dt);
+            if (throttleInput > 0 && speed < MaxSpeedForward)
+                speed = Mathf.Min(speed + Acceleration * throttleInput * dt, MaxSpeedForward);
             else if (throttleInput < 0)
                 speed = Mathf.MoveTowards(speed, -MaxSpeedReverse, Acceleration * -throttleInput * dt);
+            else if (throttleInput == 0)
+                speed = Mathf.MoveTowards(speed, 0, CoastDeceleration * dt);
 
             float brake = Mathf.Clamp01(brakeInput) + Mathf.Clamp01(handbrakeInput);
             speed = Mathf.MoveTowards(speed, 0, BrakeDeceleration * brake * dt);
@@ -96,7 +99,11 @@ namespace EVP
         }
     }
 
-    /// <summary>Sits behind and above what it follows, looking at the other transform, turned by the touch pad.</summary>
+    /// <summary>
+    /// Sits behind (south of) and above what it follows, looking at the other transform; the touch
+    /// pad turns it around the target. It does not swing with the target, so the joystick's up stays
+    /// the camera's forward.
+    /// </summary>
     public class VehicleCameraController : MonoBehaviour
     {
         public Transform target;
@@ -121,7 +128,7 @@ namespace EVP
         void LateUpdate()
         {
             if (target == null) return;
-            Quaternion orbit = Quaternion.Euler(pitch, target.eulerAngles.y + yaw, 0);
+            Quaternion orbit = Quaternion.Euler(pitch, yaw, 0);
             transform.position = target.position + Vector3.up * Height + orbit * new Vector3(0, 0, -Distance);
             transform.LookAt((lookAtTarget != null ? lookAtTarget : target).position + Vector3.up);
         }
