@@ -45,7 +45,7 @@ namespace Example
             GameObject simple = AiCar("SimpleCarAi_Car", -60, 85, true);
             simple.Add<SimpleCarAi>(c => c.Path = Path("SimpleCarAiPath", -60, 90, -100, 120));
 
-            GameObject input = AiCar("VehicleAiInput_Car", -60, -45, true);
+            GameObject input = AiCar("VehicleAiInput_Car", -60, -35, true).Rotated(180);
             input.Child("Trigger", 0, 0, 3.5f).Box(2, 1.5f, 3, 0.75f, true);
             input.Add<VehicleController>();
             input.Add<VehicleAiInput>(c => c.PathPoint = Path("VehicleAiInputPath", -60, -40, -100, -70).GetChild(0));

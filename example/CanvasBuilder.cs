@@ -50,7 +50,7 @@ namespace Example
             picked.gameObject.Add<Animator>(a => a.runtimeAnimatorController = Controller.PickedMoney);
             picked.gameObject.Add<AnimationEvent>();
             GameObject weapons = RawImg("RImg_Weapons", g).gameObject;
-            foreach (string icon in new[] { "Fist", "Bat", "Pistol", "Shotgun", "M15" }) RawImg("RImg_" + icon, weapons.transform, icon);
+            foreach (string icon in new[] { "Fist", "Bat", "Pistol", "Shotgun", "M15" }) RawImg("RImg_" + icon, weapons.transform, icon).gameObject.SetActive(icon == "Fist");
             RawImg("RImg_MissionTargetTop", Ui("Img_MissionTarget", g).transform);
             Sldr("Sldr_Zoom", g, 0, 1, 0.5f);
             GameObject tutorial = Panel("Pnl_Tutorial", g);
@@ -66,6 +66,12 @@ namespace Example
             Btn("Btn_MoreGames", menu.transform, "More games");
             Btn("Btn_RateUs", menu.transform, "Rate us");
             Sldr("Sldr_ScrollSpeed", menu.transform, 0, 10, 0.5f);
+            // The IAS banner stays clear until an ad fills it; ActiveWithAdvert then shows its label.
+            RawImage banner = RawImg("RImg_IasBanner", menu.transform);
+            banner.color = new Color(1, 1, 1, 0);
+            Text adLabel = Txt("Txt_AdLabel", banner.transform, "Ad");
+            adLabel.enabled = false;
+            adLabel.gameObject.Add<ActiveWithAdvert>();
 
             #region Pnl_MissionComplete
             GameObject result = Panel("Pnl_MissionComplete", c);

@@ -161,7 +161,7 @@ namespace Example
             if (!t.gameObject.activeInHierarchy) return;
             sb.Append('\n').Append(' ', depth * 2).Append(t.name);
             var inv = CultureInfo.InvariantCulture;
-            if (t.GetComponent<Text>() is Text text && text.text.Length > 0) sb.Append(" \"").Append(text.text).Append('"');
+            if (t.GetComponent<Text>() is Text text && text.enabled && text.text.Length > 0) sb.Append(" \"").Append(text.text).Append('"');
             if (t.GetComponent<Image>() is Image img)
             {
                 if (img.fillAmount != 1) sb.Append(" fill ").Append(img.fillAmount.ToString("0.00", inv));

@@ -96,7 +96,7 @@ public class DamageHandler : MonoBehaviour {
 			audioSource.PlayOneShot(HurtSounds[clip]);
 			if(this.gameObject.tag == "Pedestrian") {
 				if(Application.loadedLevelName == "S1_GamePlay City" || Application.loadedLevelName == "S1_GamePlay Mission 3" || UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "S1_GamePlay City" || UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "S1_GamePlay Mission 3") {
-					this.GetComponent<CivilianAI>().FncCivilianAnimState(2);
+					this.SendMessage("FncCivilianAnimState", 2);
 				}
 			}
 			if(this.gameObject.tag == "Enemy") {

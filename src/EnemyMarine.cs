@@ -162,6 +162,9 @@ public class EnemyMarine : MonoBehaviour
 
         if (IsSoldierAlive)
         {
+            distanceFromPlayer = Vector3.Distance(transform.position, player.transform.position);
+            if (distanceFromPlayer <= PlayerDetectDistance) soldierWarnState = 2;
+            else if (soldierWarnState == 2) soldierWarnState = 0;
             if (IsSoldierWarned)
             {
                 timeTillAlertCoolDown += Time.deltaTime;
@@ -276,6 +279,7 @@ public class EnemyMarine : MonoBehaviour
 
     void UpdatePlayerDetected()
     {
+        PlayerDetected();
     }
 
     void GetPathPoints()

@@ -193,8 +193,8 @@ public class SimpleCarAiPointFollow : MonoBehaviour
 
     void GetSteerAngle()
     {
-        // if velocity != 0 
-        if (rigidBody.velocity != Vector3.zero)
+        // While the car moves (it moves by Translate, so its body's velocity stays zero)
+        if (CurSpeed != 0)
         {
             Vector3 transPosXZ = new Vector3(transform.position.x, 0f, transform.position.z);
             Vector3 targetPointPosXZ = new Vector3(curTargetPoint.position.x, 0f, curTargetPoint.position.z);

@@ -461,6 +461,7 @@ public class UiManager : MonoBehaviour {
 		btnDrive					= GameObject.Find("Btn_Drive");
 		btnAim						= GameObject.Find("Btn_Aim");
 		btnWatchVideoStore			= GameObject.Find("Btn_WatchVideoStore");
+		btnNextLevel				= GameObject.Find("Btn_NextLevel").GetComponent<Button>();
 		imgArmor                    = GameObject.Find("Img_ArmorFg").GetComponent<Image>();
 		imgHealth                   = GameObject.Find("Img_HealthFg").GetComponent<Image>();
 		imgNitroBarFg               = GameObject.Find("Img_NitroFg").GetComponent<Image>();
@@ -764,6 +765,10 @@ public class UiManager : MonoBehaviour {
         AdmobManager.instance.ShowInterstitial();
         timerPnlAdvert = 1;
 		AdmobManager.instance.RequestInterstitial(false);
+	}
+
+	void InvokeShowMissionStarter(){
+		MissionManager.Instance.FncMissionStarterHide (true);
 	}
 
 	void HideGangsterImages()
@@ -1282,8 +1287,7 @@ public class UiManager : MonoBehaviour {
 
 	/// <summary>
 	/// Stores the gun id for BuyGun, then equips it if owned or opens its buy panel. Buy panel
-	/// child indices 0 to 3 are hidden, then the child at gunId is shown. With gunId 4 that index
-	/// sits past the hidden range.
+	/// child indices 0 to 4 are hidden, then the child at gunId is shown.
 	/// </summary>
 	void GunChange(int gunId)
 	{
@@ -1299,7 +1303,7 @@ public class UiManager : MonoBehaviour {
 			else
 			{
 				pnlBuyGun.SetActive(true);
-				for (int i = 0; i < 4; i++) {
+				for (int i = 0; i <= 4; i++) {
 					pnlBuyGun.transform.GetChild(i).gameObject.SetActive(false);
 				}
 				pnlBuyGun.transform.GetChild(gunId).gameObject.SetActive(true);
@@ -1314,7 +1318,7 @@ public class UiManager : MonoBehaviour {
 			else
 			{
 				pnlBuyGun.SetActive(true);
-				for (int i = 0; i < 4; i++) {
+				for (int i = 0; i <= 4; i++) {
 					pnlBuyGun.transform.GetChild(i).gameObject.SetActive(false);
 				}
 				pnlBuyGun.transform.GetChild(gunId).gameObject.SetActive(true);
@@ -1329,7 +1333,7 @@ public class UiManager : MonoBehaviour {
 			else
 			{
 				pnlBuyGun.SetActive(true);
-				for (int i = 0; i < 4; i++) {
+				for (int i = 0; i <= 4; i++) {
 					pnlBuyGun.transform.GetChild(i).gameObject.SetActive(false);
 				}
 				pnlBuyGun.transform.GetChild(gunId).gameObject.SetActive(true);
@@ -1344,7 +1348,7 @@ public class UiManager : MonoBehaviour {
 			else
 			{
 				pnlBuyGun.SetActive(true);
-				for (int i = 0; i < 4; i++) {
+				for (int i = 0; i <= 4; i++) {
 					pnlBuyGun.transform.GetChild(i).gameObject.SetActive(false);
 				}
 				pnlBuyGun.transform.GetChild(gunId).gameObject.SetActive(true);
@@ -1386,27 +1390,26 @@ public class UiManager : MonoBehaviour {
 				GameObject.Find ("Btn_Gun (4)").transform.GetChild (1).gameObject.SetActive (false);
 				GameObject.Find ("Btn_Gun (4)").transform.GetChild (2).GetChild (0).GetComponent<Text> ().text = "OWNED";
 			}
-			// The current-gun case is compared against the StateGun one above it, and the label is
-			// written to the button of the same index as the case.
+			// CurrentGunId holds the gun id 1 to 4 that GunChange writes; case N labels Btn_Gun (N).
 			switch (PlayerPrefs.GetInt ("CurrentGunId")) {
-			case 0:
-				if (PlayerPrefs.GetInt ("StateGun1") == 1) {
-					GameObject.Find ("Btn_Gun (0)").transform.GetChild (2).GetChild (0).GetComponent<Text> ().text = "EQUIPPED";
-				}
-				break;
 			case 1:
-				if (PlayerPrefs.GetInt ("StateGun2") == 1) {
+				if (PlayerPrefs.GetInt ("StateGun1") == 1) {
 					GameObject.Find ("Btn_Gun (1)").transform.GetChild (2).GetChild (0).GetComponent<Text> ().text = "EQUIPPED";
 				}
 				break;
 			case 2:
-				if (PlayerPrefs.GetInt ("StateGun3") == 1) {
+				if (PlayerPrefs.GetInt ("StateGun2") == 1) {
 					GameObject.Find ("Btn_Gun (2)").transform.GetChild (2).GetChild (0).GetComponent<Text> ().text = "EQUIPPED";
 				}
 				break;
 			case 3:
-				if (PlayerPrefs.GetInt ("StateGun4") == 1) {
+				if (PlayerPrefs.GetInt ("StateGun3") == 1) {
 					GameObject.Find ("Btn_Gun (3)").transform.GetChild (2).GetChild (0).GetComponent<Text> ().text = "EQUIPPED";
+				}
+				break;
+			case 4:
+				if (PlayerPrefs.GetInt ("StateGun4") == 1) {
+					GameObject.Find ("Btn_Gun (4)").transform.GetChild (2).GetChild (0).GetComponent<Text> ().text = "EQUIPPED";
 				}
 				break;
 			default:
@@ -1581,8 +1584,6 @@ public class UiManager : MonoBehaviour {
 			pnlMissionComplete.SetActive (false);
 			break;
 		case "Btn_NextLevel":
-			// No method named InvokeShowMissionStarter is shown in this class, so Invoke here
-			// finds nothing to call.
 			Invoke ("InvokeShowMissionStarter", 3f);
 			PauseGame (false);
 			pnlMissionComplete.SetActive (false);

@@ -56,6 +56,7 @@ public class VehicleInputHandler : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        GetSteerAngle();
         UpdateBodyTest();
     }
 
@@ -171,7 +172,7 @@ public class VehicleInputHandler : MonoBehaviour
         Vector3 targetLocal = transform.InverseTransformPoint(new Vector3(pathPoints[curPathPoint].position.x, transform.position.y, pathPoints[curPathPoint].position.z)); //Find target local space
         // Gives the sine of the horizontal angle to the target, from -1 (left) to 1 (right).
         float steer = targetLocal.x / targetLocal.magnitude;
-        steer = Mathf.Clamp(steer, -1f, 1f);
+        m_targetSteer = Mathf.Clamp(steer, -1f, 1f);
 
         if (targetLocal.magnitude <= DistFromTargetPoint)
         {

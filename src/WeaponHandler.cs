@@ -219,7 +219,7 @@ public class WeaponHandler : MonoBehaviour
                 animator.GetCurrentAnimatorStateInfo(1).fullPathHash == hash.StateRifleFire)
                 {
                     rifleBulletsFired++;
-                    if (rifleBulletsFired <= Weapons[rifleId].ClipSize)
+                    if (rifleBulletsFired <= Weapons[rifleId + 1].ClipSize)
                     {
                         animator.SetBool(hash.BoolShoot, true);
                     }
@@ -227,7 +227,7 @@ public class WeaponHandler : MonoBehaviour
                     {
                         rifleBulletsFired = 0;
                         animator.SetTrigger(hash.TriggerReload);
-                        audiosource.PlayOneShot(Weapons[rifleId].ReloadSound);
+                        audiosource.PlayOneShot(Weapons[rifleId + 1].ReloadSound);
                     }
                 }
             }
