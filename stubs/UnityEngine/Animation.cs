@@ -21,7 +21,6 @@ namespace UnityEngine
     {
         internal string m_Path;
         public int fullPathHash { get { return Animator.StringToHash(m_Path ?? string.Empty); } }
-        public int shortNameHash { get { return Animator.StringToHash(ShortName); } }
         /// <summary>Clips here last one second, so this is the time spent in the state.</summary>
         public float normalizedTime { get; internal set; }
 

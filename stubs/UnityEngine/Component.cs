@@ -52,7 +52,6 @@ namespace UnityEngine
         public void CancelInvoke() { Runtime.CancelInvokes(this, null); }
         public void CancelInvoke(string methodName) { Runtime.CancelInvokes(this, methodName); }
         public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Runtime.StopCoroutines(this); }
         public static void print(object message) { Debug.Log(message); }
     }
 

@@ -9,7 +9,6 @@ namespace UnityEngine
     public static class Time
     {
         internal static float s_Delta, s_Unscaled, s_Time, s_Realtime;
-        internal static int s_FrameCount;
 
         public static float deltaTime { get { return s_Delta; } }
         public static float unscaledDeltaTime { get { return s_Unscaled; } }
@@ -17,10 +16,9 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get { return s_Realtime; } }
         /// <summary>One fixed step runs each frame, so the fixed step is the frame's step.</summary>
         public static float fixedDeltaTime { get { return s_Delta; } }
-        public static int frameCount { get { return s_FrameCount; } }
         public static float timeScale { get; set; } = 1f;
 
-        internal static void Reset() { s_Delta = s_Unscaled = s_Time = s_Realtime = 0; s_FrameCount = 0; timeScale = 1; }
+        internal static void Reset() { s_Delta = s_Unscaled = s_Time = s_Realtime = 0; timeScale = 1; }
     }
 
     public enum KeyCode

@@ -146,9 +146,6 @@ namespace UnityEngine
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public float mass { get; set; } = 1f;
-        public Vector3 centerOfMass { get; set; }
-
-        public void AddForce(Vector3 force) { velocity += force / mass * Time.deltaTime; }
     }
 
     public struct RaycastHit

@@ -202,11 +202,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour mb)
-        {
-            foreach (Coroutine co in s_Coroutines) if (co.m_Owner == mb) co.m_Done = true;
-        }
-
         static void Advance(Coroutine co)
         {
             while (co.m_Stack.Count > 0)
@@ -351,7 +346,6 @@ namespace UnityEngine
             Time.s_Delta = step * Time.timeScale;
             Time.s_Time += Time.s_Delta;
             Time.s_Realtime += step;
-            Time.s_FrameCount++;
             RunStarts();
             if (Time.timeScale > 0)
             {

@@ -37,14 +37,6 @@ namespace UnityEngine
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
-        /// <summary>Lerp for angles in degrees, going the short way round.</summary>
-        public static float LerpAngle(float a, float b, float t)
-        {
-            float delta = Repeat(b - a, 360f);
-            if (delta > 180f) delta -= 360f;
-            return a + delta * Clamp01(t);
-        }
-
         /// <summary>0 when a == b.</summary>
         public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
 
@@ -64,9 +56,6 @@ namespace UnityEngine
         /// <summary>1 for zero and positive values, -1 for negative ones.</summary>
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
 
-        public static bool Approximately(float a, float b) =>
-            Math.Abs(b - a) < Math.Max(0.000001f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-
         public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
 
         /// <summary>Shortest signed difference current -> target in degrees, in (-180, 180].</summary>
@@ -79,7 +68,5 @@ namespace UnityEngine
 
         /// <summary>Halves round to even, as Unity (Math.Round).</summary>
         public static float Round(float f) => (float)Math.Round(f);
-        public static int RoundToInt(float f) => (int)Math.Round(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
     }
 }
