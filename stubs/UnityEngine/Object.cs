@@ -57,7 +57,7 @@ namespace UnityEngine
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcRoot = TransformOf(original).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            bool defer = Runtime.BeginQuiet();
+            Runtime.BeginQuiet();
             GameObject copy = CopyObjects(srcRoot, null, map);
             copy.name = srcRoot.name + "(Clone)";
             foreach (var pair in map)
@@ -66,7 +66,7 @@ namespace UnityEngine
             copy.transform.position = position;
             copy.transform.rotation = rotation;
             copy.transform.localScale = srcRoot.transform.localScale;
-            Runtime.EndQuiet(defer);
+            Runtime.EndQuiet();
             if (copy.activeInHierarchy) Runtime.Activate(copy);
             return (T)map[original];
         }

@@ -128,8 +128,8 @@ namespace UnityEngine
         #endregion
 
         #region Activation
-        internal static bool BeginQuiet() { s_Quiet++; return true; }
-        internal static void EndQuiet(bool _) { s_Quiet--; }
+        internal static void BeginQuiet() { s_Quiet++; }
+        internal static void EndQuiet() { s_Quiet--; }
 
         static bool Silent { get { return s_Loading || s_Quiet > 0; } }
 
