@@ -389,6 +389,7 @@ public class UiManager : MonoBehaviour {
 		{
 			isRainOn = false;
 		}
+		tglRain.isOn = isRainOn;
 		imgGamePlay.color = new Color (imgGamePlay.color.r, imgGamePlay.color.g, imgGamePlay.color.b, vignetteVal);
 	}
 
@@ -1651,6 +1652,7 @@ public class UiManager : MonoBehaviour {
 			// Only vignette and rain are saved. Closing without applying reloads the saved values
 			// in place of the preview.
 			PlayerPrefs.SetFloat ("KeyVignetteVal", vignetteVal);
+			isRainOn = tglRain.isOn;
 			if (isRainOn)
 			{
 				PlayerPrefs.SetInt("KeyRain", 1);

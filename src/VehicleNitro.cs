@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// On player-drivable cars: while this is the player's car and Btn_Nitro is held, the car is pushed
-/// forward and the nitro drains, with the flame shown; otherwise the nitro refills.
+/// forward and the nitro drains, with the flame shown; an empty tank gives nothing until the button is
+/// released. While it is not held, the nitro refills.
 /// </summary>
 public class VehicleNitro : MonoBehaviour
 {
@@ -25,14 +26,15 @@ public class VehicleNitro : MonoBehaviour
     private void FixedUpdate()
     {
         bool isPlayerVehicle = gameObject.tag == "PlayerVehicle";
-        bool isNitroOn = isPlayerVehicle && SceneManager.Instance.IsNitroOn && nitroLeft > 0;
+        bool isNitroHeld = isPlayerVehicle && SceneManager.Instance.IsNitroOn;
+        bool isNitroOn = isNitroHeld && nitroLeft > 0;
 
         if (isNitroOn)
         {
             rigidBody.velocity += transform.forward * SceneManager.Instance.VehicleNitroSpeed * Time.deltaTime;
             nitroLeft = Mathf.Max(nitroLeft - DrainSpeed * Time.deltaTime, 0);
         }
-        else
+        else if (!isNitroHeld)
         {
             nitroLeft = Mathf.Min(nitroLeft + RefillSpeed * Time.deltaTime, NitroTotal);
         }

@@ -151,7 +151,7 @@ public class CityTests
     }
 
     [Fact]
-    public void NitroSpeedsTheCarPastItsTopSpeedAndRefillsWhenReleased()
+    public void NitroSpeedsTheCarPastItsTopSpeedStopsWhenEmptyAndRefillsWhenReleased()
     {
         City();
         GameObject car = GetIn();
@@ -164,9 +164,16 @@ public class CityTests
         Assert.True(Speed(car) > 30);
         Assert.InRange(bar.localScale.x, 0.7f, 0.8f);
         Assert.True(car.transform.Find("NitroFlame").gameObject.activeSelf);
+        Play.Wait(4);
+        Assert.Equal(0, bar.localScale.x);
+        float emptySpeed = Vector3.Dot(car.GetComponent<Rigidbody>().velocity, car.transform.forward);
+        Play.Wait(1);
+        Assert.Equal(emptySpeed, Vector3.Dot(car.GetComponent<Rigidbody>().velocity, car.transform.forward), 1);
+        Assert.Equal(0, bar.localScale.x);
+        Assert.False(car.transform.Find("NitroFlame").gameObject.activeSelf);
         Play.Release("Btn_Nitro");
         Play.Wait(1);
-        Assert.InRange(bar.localScale.x, 0.8f, 0.9f);
+        Assert.InRange(bar.localScale.x, 0.05f, 0.15f);
         Assert.False(car.transform.Find("NitroFlame").gameObject.activeSelf);
         Assert.Empty(EngineHost.Errors);
     }

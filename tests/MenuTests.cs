@@ -148,13 +148,17 @@ public class MenuTests
         Assert.Equal(1, PlayerPrefs.GetInt("KeyRain"));
 
         Play.Click("Btn_Settings");
+        Toggle rain = GameObject.Find("Tgl_Rain").GetComponent<Toggle>();
         Play.Click("Tgl_Rain");
         Play.Click("Btn_ResetSettings");
         Assert.Equal(DefaultVignette, Vignette(), 3);
-        Assert.True(GameObject.Find("Tgl_Rain").GetComponent<Toggle>().isOn);
+        Assert.True(rain.isOn);
+        Play.Click("Tgl_Rain");
         Play.Click("Btn_CloseSettings");
         Assert.False(Shown("Pnl_Settings"));
         Assert.Equal(DefaultVignette + 0.3f, Vignette(), 3);
+        Assert.True(rain.isOn);
+        Assert.Equal(1, PlayerPrefs.GetInt("KeyRain"));
         Assert.Equal(1, Time.timeScale);
         Assert.Empty(EngineHost.Errors);
     }
@@ -288,13 +292,17 @@ public class MenuTests
             Assert.True(Shown("Pnl_Tutorial"));
             Play.Click("Btn_Settings");
             DragSlider("Sldr_Vignette", 30);
+            Play.Click("Tgl_Rain");
             Play.Click("Btn_ApplySettings");
+            Assert.Equal(0, PlayerPrefs.GetInt("KeyRain"));
             PlayerPrefs.SetInt("MoneyInBank", 500);
 
             StartCity(prefs);
             Assert.False(Shown("Pnl_Tutorial"));
             Assert.Equal("$ 500", Text("Txt_GamePlayMoney"));
             Assert.Equal(DefaultVignette + 0.3f, Vignette(), 3);
+            Play.Click("Btn_Settings");
+            Assert.False(GameObject.Find("Tgl_Rain").GetComponent<Toggle>().isOn);
             Assert.Empty(EngineHost.Errors);
         }
         finally { File.Delete(prefs); }
