@@ -37,7 +37,7 @@ namespace Example
 
         /// <summary>
         /// The player: layer 1 ("Upper Body") holds the weapons. Shoot fires FncFireBullet once,
-        /// Shooting fires it every 0.1 s, Reload takes a second; a fist or bat swing is Bat.Punch.
+        /// Shooting fires it every 0.1 s, Reload takes a second; a fist or bat swing is Bat.Punch, half a second.
         /// </summary>
         public static readonly Controller Player = new Controller("Player", (a, dt) =>
         {
@@ -49,6 +49,7 @@ namespace Example
                 rifleReload = "Upper Body.AssaultRifle.RifleReload";
             if (a.GetCurrentAnimatorStateInfo(1).fullPathHash == Animator.StringToHash("")) a.Play(empty, 1);
             bool pistol = a.GetBool("EquipPistol"), rifle = a.GetBool("EquipRifle"), aim = a.GetBool("Aim");
+            bool swinging = In(a, 1, "Bat.Punch");
 
             if (In(a, 1, "Empty") || In(a, 1, "Bat.Punch"))
             {
@@ -86,7 +87,16 @@ namespace Example
                     if (Take(a, "Shoot")) a.SendMessage("FncFireBullet");
                 }
             }
+            if (In(a, 1, "Bat.Punch") != swinging) Swing(a, !swinging);
         });
+
+        /// <summary>
+        /// The swing carries the fist and the bat into reach: their triggers touch only while layer 1 is in Bat.Punch.
+        /// </summary>
+        static void Swing(Animator a, bool on)
+        {
+            foreach (BatHandler melee in a.GetComponentsInChildren<BatHandler>(true)) melee.GetComponent<Collider>().enabled = on;
+        }
 
         /// <summary>An enemy unit fires FncFireBullet every 0.2 s while aiming, until it is dead.</summary>
         public static readonly Controller Enemy = new Controller("Enemy", (a, dt) =>

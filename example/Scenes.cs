@@ -111,7 +111,11 @@ namespace Example
             {
                 GameObject weapon = body.Child(names[i], 0.3f, 1.3f, 0.3f);
                 weapon.Child("BulletSpawner", 0, 0, 0.5f).Child("MuzzleFlash").Inactive();
-                if (i == 1) weapon.Box(0.2f, 0.2f, 1, 0, true).gameObject.Add<BatHandler>();
+                if (i <= 1)
+                {
+                    weapon.Box(0.2f, 0.2f, 1, 0, true).enabled = false;
+                    weapon.Add<BatHandler>();
+                }
                 weapons[i] = new EnemyWeapons
                 {
                     Name = names[i], Weapon = weapon, FireSound = Clip(names[i] + "Fire"), ReloadSound = Clip(names[i] + "Reload"),

@@ -75,6 +75,25 @@ public class OnFootTests
         Assert.Empty(EngineHost.Errors);
     }
 
+    [Fact]
+    public void FistAndBatTapsHurtAPedestrianStandingInReachOncePerSwing()
+    {
+        GameObject player = City("1");
+        EnemyWeapons[] weapons = player.GetComponent<WeaponHandler>().Weapons;
+        DamageHandler pedestrian = Object.FindObjectOfType<CivilianAI>().GetComponent<DamageHandler>();
+        foreach (EnemyWeapons melee in new[] { weapons[0], weapons[1] })
+        {
+            float health = pedestrian.CurrentHealth;
+            pedestrian.transform.position = melee.Weapon.transform.position + player.transform.forward * 0.3f + Vector3.down * 1.3f;
+            Play.Wait(0.1f);
+            Play.Click("Btn_Fire");
+            Play.Wait(0.7f);
+            Assert.Equal(health - melee.BulletDamage, pedestrian.CurrentHealth);
+            Play.Click("Btn_Fist");
+        }
+        Assert.Empty(EngineHost.Errors);
+    }
+
     /// <summary>UiManager.GetNextWeaponId: each weapon button draws the next owned weapon after its own.</summary>
     [Theory]
     [InlineData("3", "Btn_Fist", "Shotgun", "RImg_Shotgun")]
