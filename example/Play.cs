@@ -11,6 +11,7 @@ namespace Example
     public static class Play
     {
         public const float Step = 1f / 60f;
+        public const string Commands = "screen, click NAME, hold NAME, release NAME, drag NAME DX DY, key KEY, wait SECONDS, quit";
         static int errorsSeen, urlsSeen, adsSeen;
         static bool quitSeen;
 
@@ -53,7 +54,7 @@ namespace Example
                     break;
                 case "wait": Wait(Num(name ?? "1")); said = "waited " + (name ?? "1") + " s"; break;
                 case "quit": said = "bye"; break;
-                default: said = "commands: screen, click NAME, hold NAME, release NAME, drag NAME DX DY, key KEY, wait SECONDS, quit"; break;
+                default: said = "commands: " + Commands; break;
             }
             return said + Reports();
         }

@@ -16,7 +16,7 @@ static class Program
         }
         Play.Start(prefs, seed, log);
         Console.WriteLine(Play.Screen());
-        Console.WriteLine("type: screen, click NAME, hold NAME, release NAME, drag NAME DX DY, key KEY, wait SECONDS, quit");
+        Console.WriteLine("type: " + Play.Commands);
         string line;
         while ((line = Console.ReadLine()) != null)
         {

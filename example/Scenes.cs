@@ -107,6 +107,7 @@ namespace Example
             int[] clips = { 1, 1, 6, 4, 30 };
             int[] damages = { 10, 20, 25, 40, 20 };
             var weapons = new EnemyWeapons[names.Length];
+            GameObject bullet = GameObject.FindGameObjectWithTag(Tags.GameController).GetComponent<global::SceneManager>().BulletPlayer;
             for (int i = 0; i < names.Length; i++)
             {
                 GameObject weapon = body.Child(names[i], 0.3f, 1.3f, 0.3f);
@@ -119,7 +120,7 @@ namespace Example
                 weapons[i] = new EnemyWeapons
                 {
                     Name = names[i], Weapon = weapon, FireSound = Clip(names[i] + "Fire"), ReloadSound = Clip(names[i] + "Reload"),
-                    Bullet = i >= 2 ? GameObject.FindGameObjectWithTag(Tags.GameController).GetComponent<global::SceneManager>().BulletPlayer : null,
+                    Bullet = i >= 2 ? bullet : null,
                     ClipSize = clips[i], BulletDamage = damages[i],
                 };
             }

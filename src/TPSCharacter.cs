@@ -50,7 +50,8 @@ public class TPSCharacter : MonoBehaviour
         float turn = 0f;
         if (move.sqrMagnitude > 0.0001f)
         {
-            turn = Mathf.Atan2(transform.InverseTransformDirection(move).x, transform.InverseTransformDirection(move).z);
+            Vector3 localMove = transform.InverseTransformDirection(move);
+            turn = Mathf.Atan2(localMove.x, localMove.z);
             transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(move), TurnSpeed * Time.deltaTime);
         }
 

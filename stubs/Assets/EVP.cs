@@ -139,12 +139,18 @@ namespace EVP
     {
         public bool pause;
 
+        Rigidbody rigidBody;
+
+        void Awake()
+        {
+            rigidBody = GetComponent<Rigidbody>();
+        }
+
         void FixedUpdate()
         {
             if (!pause) return;
-            Rigidbody rb = GetComponent<Rigidbody>();
-            rb.velocity = Vector3.zero;
-            rb.angularVelocity = Vector3.zero;
+            rigidBody.velocity = Vector3.zero;
+            rigidBody.angularVelocity = Vector3.zero;
         }
     }
 

@@ -126,8 +126,8 @@ namespace UnityEngine
         #endregion
 
         #region Messages
-        public void SendMessage(string methodName) { Runtime.SendMessage(this, methodName, null, false); }
-        public void SendMessage(string methodName, object value) { Runtime.SendMessage(this, methodName, value, true); }
+        public void SendMessage(string methodName) { Runtime.SendMessage(this, methodName, null); }
+        public void SendMessage(string methodName, object value) { Runtime.SendMessage(this, methodName, value); }
         #endregion
 
         #region Find

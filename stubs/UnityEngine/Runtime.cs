@@ -118,7 +118,7 @@ namespace UnityEngine
             Console.Error.WriteLine("[script error] " + message);
         }
 
-        internal static void SendMessage(GameObject g, string name, object arg, bool hasArg)
+        internal static void SendMessage(GameObject g, string name, object arg)
         {
             bool received = false;
             foreach (Component c in g.m_Components.ToArray())

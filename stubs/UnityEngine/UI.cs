@@ -41,7 +41,7 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 
-    public abstract class UIBehaviour : MonoBehaviour { }
+    public abstract class UIBehaviour : MonoBehaviour { public bool IsActive() { return isActiveAndEnabled; } }
 }
 
 namespace UnityEngine.UI
@@ -51,7 +51,6 @@ namespace UnityEngine.UI
     {
         public Color color { get; set; } = Color.white;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public bool IsActive() { return isActiveAndEnabled; }
     }
 
     public class Text : Graphic { public string text { get; set; } = string.Empty; }
@@ -73,8 +72,6 @@ namespace UnityEngine.UI
         {
             if (IsActive() && interactable) m_OnClick.Invoke();
         }
-
-        bool IsActive() { return isActiveAndEnabled; }
     }
 
     /// <summary>A drag along x moves the value: a 100-pixel drag spans the whole range.</summary>
