@@ -46,6 +46,7 @@ namespace Example
             Img("Img_HealthFg", g);
             Img("Img_ArmorFg", g);
             Txt("Txt_GamePlayMoney", g);
+            Txt("Txt_Soldiers", g);
             Text picked = Txt("Txt_PickedMoney", g);
             picked.gameObject.Add<Animator>(a => a.runtimeAnimatorController = Controller.PickedMoney);
             picked.gameObject.Add<AnimationEvent>();

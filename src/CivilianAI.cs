@@ -92,8 +92,8 @@ public class CivilianAI : MonoBehaviour
     }
 
     /// <summary>
-    /// Needs spawnPosTrans from FncEnable. Marking the spawner free lets it spawn a pedestrian
-    /// again.
+    /// A pedestrian from a spawner (spawnPosTrans, set by FncEnable) marks it free, so it can spawn
+    /// a pedestrian again; one placed in the scene has no spawner to free.
     /// </summary>
     private void HidePedestrian()
     {
@@ -105,7 +105,7 @@ public class CivilianAI : MonoBehaviour
             CivilianRoute = null;
             curPathPoint = 0;
             transform.position = new Vector3(1000, 1000, 1000);//Spawn outside map
-            spawnPosTrans.GetComponent<PedestrianSpawner>().IsPedestrianSpawned = false;
+            if (spawnPosTrans) spawnPosTrans.GetComponent<PedestrianSpawner>().IsPedestrianSpawned = false;
             gameObject.SetActive(false);
         }
     }

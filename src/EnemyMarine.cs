@@ -153,11 +153,15 @@ public class EnemyMarine : MonoBehaviour
         IsGrounded = isGrounded = GroundChecking();
         if (!isGrounded)
         {
-            // Falls at 90 units per second squared times GravityMult; fallvelocity is never reset
-            // on landing, so a later fall starts from the speed already reached.
+            // Falls at 90 units per second squared times GravityMult; landing resets fallvelocity,
+            // so each fall starts from rest.
             fallvelocity = fallvelocity - 90 * GravityMult * Time.deltaTime;
             moveDirection.y = fallvelocity;
             characterController.Move(moveDirection * Speed * Time.deltaTime);
+        }
+        else
+        {
+            fallvelocity = 0;
         }
 
         if (IsSoldierAlive)
@@ -492,8 +496,12 @@ public class EnemyMarine : MonoBehaviour
     {
         curPathPoint = 0;
         timethink = 0;
+        // The controller keeps its own position, so it is switched off while the transform is set.
+        characterController.enabled = false;
         transform.position = startPos; //Set start position back
         transform.rotation = startRot; //Set start rotation back
+        characterController.enabled = true;
+        fallvelocity = 0;
         Speed = startSpeed;
         timethink = 0;
         IsSoldierAlive = true;

@@ -7,20 +7,19 @@ public class Health : MonoBehaviour
     public float Damage = 10;
 
     /// <summary>
-    /// Only the private health is lowered; CurrentHealth mirrors it and changing TotalHealth has no
+    /// Hits lower CurrentHealth and the private health mirrors it; changing TotalHealth has no
     /// effect here.
     /// </summary>
     private float health = 100;
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.transform.tag == "BulletPlayer")
+        if (other.transform.tag == "BulletPlayer" && CurrentHealth > 0)
         {
-            health -= Damage;
-            CurrentHealth = health;
+            CurrentHealth -= Damage;
+            health = CurrentHealth;
 
-            // Further hits keep firing the Dead trigger, since nothing stops them once health
-            // reaches zero.
+            // Hits after health reaches zero are ignored, so the Dead trigger fires once.
             if(health <= 0)
             {
                 GetComponent<Animator>().SetTrigger("Dead");

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class Immortal : MonoBehaviour {
-	private Immortal instance;
+	private static Immortal instance;
 
 	/// <summary>
 	/// Keeps the first Immortal across scene loads and destroys every other GameObject carrying
@@ -13,7 +13,7 @@ public class Immortal : MonoBehaviour {
 			instance = this;
 			DontDestroyOnLoad (instance);
 		}
-		// This runs on each new copy too, so the newer copy may destroy the older surviving one.
+		// This runs on each new copy too; the first copy stays the instance, so a later copy destroys itself.
 		var otherInstanes = FindObjectsOfType<Immortal> ();
 		if (otherInstanes.Length > 1) {
 			for (int i = 0; i < otherInstanes.Length; i++) {

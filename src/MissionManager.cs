@@ -226,7 +226,7 @@ public class MissionManager : MonoBehaviour
 
 			// Completion needs kills of at least the number of Enemy children and a living player.
 			// The mission then completes after a 3-second delay in CustomTimer.
-			if (enemiesKilled >= selectedMissionEnvironment.transform.Find("Enemy").childCount && player.GetComponent<DamageHandler>().CurrentHealth > 0)
+			if (selectedMissionEnvironment && enemiesKilled >= selectedMissionEnvironment.transform.Find("Enemy").childCount && player.GetComponent<DamageHandler>().CurrentHealth > 0)
 			{		
 				timerFncMissionComplete = 3;
 			}

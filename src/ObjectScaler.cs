@@ -37,12 +37,12 @@ public class ObjectScaler : MonoBehaviour {
 		scaleYAxis = Mathf.Lerp(scaleYAxis, FinalScale.y, ScaleSpeed * Time.deltaTime);
 		scaleZAxis = Mathf.Lerp(scaleZAxis, FinalScale.z, ScaleSpeed * Time.deltaTime);
 
-		// Only the first disabled axis is zeroed; later disabled axes keep scaling.
+		// Every disabled axis is zeroed.
 		if (!ScaleXAxis) {
-			transform.localScale = new Vector3 (0f, scaleYAxis, scaleZAxis);
+			transform.localScale = new Vector3 (0f, ScaleYAxis ? scaleYAxis : 0, ScaleZAxis ? scaleZAxis : 0);
 		} 
 		else if (!ScaleYAxis) {
-			transform.localScale = new Vector3 (scaleXAxis, 0, scaleZAxis);
+			transform.localScale = new Vector3 (scaleXAxis, 0, ScaleZAxis ? scaleZAxis : 0);
 		} 
 		else if (!ScaleZAxis) {
 			transform.localScale = new Vector3 (scaleXAxis, scaleYAxis, 0);

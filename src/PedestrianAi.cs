@@ -115,9 +115,9 @@ public class PedestrianAi : MonoBehaviour
             // reused.
             transform.position = new Vector3(1000, 1000, 1000);
 
-            // Requires FncEnable to have set spawnPosTrans; a pedestrian placed in the scene
-            // without a spawner throws here once it is out of range.
-            spawnPosTrans.GetComponent<PedestrianSpawner>().IsPedestrianSpawned = false;
+            // Only a pedestrian from a spawner (spawnPosTrans, set by FncEnable) frees it; one
+            // placed in the scene has no spawner.
+            if (spawnPosTrans) spawnPosTrans.GetComponent<PedestrianSpawner>().IsPedestrianSpawned = false;
             gameObject.SetActive(false);
         }
     }

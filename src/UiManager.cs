@@ -480,6 +480,7 @@ public class UiManager : MonoBehaviour {
 		txtMoneyInBank              = GameObject.Find("Txt_MoneyInBank").GetComponent<Text>();
 		txtTotalMoney               = GameObject.Find("Txt_TotalMoneyVal").GetComponent<Text>();
 		txtPickedMoney              = GameObject.Find("Txt_PickedMoney").GetComponent<Text>();  
+		txtSoldiers                 = GameObject.Find("Txt_Soldiers").GetComponent<Text>();
 		// These paths are relative to Pnl_Result. Renaming or moving any node in between breaks
 		// the lookup.
 		txtResult					= pnlResult.transform.Find ("Img_Holder/Img_Title/Txt_Result").GetComponent<Text> ();

@@ -261,7 +261,10 @@ public class WeaponHandler : MonoBehaviour
         IsAiming = aiming;
         SceneManager.Instance.IsPlayerAiming = IsAiming;
         animator.SetBool(hash.BoolAim, IsAiming);
-        imgAim.SetActive(IsAiming);
+        if (imgAim)
+        {
+            imgAim.SetActive(IsAiming);
+        }
         // Aiming swaps the main camera for the scope camera and hides the joystick, and not aiming
         // swaps them back. Both paths reset the scope rotation.
         if (aiming)
@@ -556,6 +559,7 @@ public class WeaponHandler : MonoBehaviour
             }
             else
             {
+                animator.SetBool(hash.BoolEquipRifle, false);
                 HideWeapon();
             }
         }
@@ -592,6 +596,7 @@ public class WeaponHandler : MonoBehaviour
             else
             {
                 animator.SetBool(hash.BoolAim, false);
+                animator.SetBool(hash.BoolEquipRifle, false);
                 HideWeapon();
             }
         }

@@ -260,12 +260,17 @@ public class CityTests
         SimpleCarAiPointFollow car = Traffic();
         VehicleSpawner carSpawner = car.PathPoint.GetComponent<VehicleSpawner>();
         DamageHandler[] walkers = Pedestrians();
+        // One more civilian with a route but no spawner, as if placed in the scene.
+        CivilianAI placed = Object.Instantiate(CivilianSpawnManager.Instance.Pedestrians.SpawnPedestrians[0]).GetComponent<CivilianAI>();
+        placed.CivilianRoute = GameObject.Find("PedestrianRoute").transform;
+        Play.Wait(0.1f);
         Player().position = new Vector3(0, 0, -180);
         Play.Wait(0.1f);
         Assert.False(car.gameObject.activeSelf);
         Assert.Equal(new Vector3(1000, 1000, 1000), car.transform.position);
         Assert.False(carSpawner.IsVehicleSpawned);
         Assert.All(walkers, w => Assert.False(w.gameObject.activeSelf));
+        Assert.False(placed.gameObject.activeSelf);
         Assert.All(Object.FindObjectsOfType<PedestrianSpawner>(), s => Assert.False(s.IsPedestrianSpawned));
         Assert.Empty(EngineHost.Errors);
     }

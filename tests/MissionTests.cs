@@ -159,6 +159,9 @@ public class MissionTests
         EnterMission3(1);
         Assert.Single(System.Array.FindAll(Mission3Manager.Instance.MissionEnvironments, e => e.activeSelf));
         Immortal marker = Object.FindObjectOfType<Immortal>();
+        Object.Instantiate(marker.gameObject);
+        Play.Wait(Play.Step);
+        Assert.Single(Object.FindObjectsOfType<Immortal>());
         Assert.True(marker);
         Vector3 saved = marker.transform.position;
 
@@ -265,6 +268,34 @@ public class MissionTests
         Assert.Equal(1, MissionManager.Instance.MissionId);
         Assert.Same(target, Arrow);
         Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void AKillInTheCityWhileMission3RunsCompletesNothing()
+    {
+        EnterCity(1, true);
+        WalkTo(8, -8);
+        Play.Click("Btn_StartMission");
+        MissionManager.Instance.FncEnemyKilled();
+        Play.Wait(3.5f);
+        Assert.True(global::SceneManager.Instance.IsMissionStarted);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void AMarineFallsFromRestAgainAfterLanding()
+    {
+        EnterCity(1);
+        Transform guard = GameObject.Find("Marine (2)").transform;
+        float ground = guard.position.y;
+        for (int fall = 0; fall < 2; fall++)
+        {
+            guard.position += Vector3.up * 3;
+            Play.Wait(2 * Play.Step);
+            Assert.True(guard.position.y > ground + 2.8f);
+            Play.Wait(1);
+            Assert.Equal(ground, guard.position.y, 2);
+        }
     }
 
     [Fact]

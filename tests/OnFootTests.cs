@@ -164,6 +164,21 @@ public class OnFootTests
         Assert.Empty(EngineHost.Errors);
     }
 
+    /// <summary>Leaving the shotgun or the rifle for another weapon clears the rifle flag, so layer 1 goes back to Empty.</summary>
+    [Theory]
+    [InlineData("3")]
+    [InlineData("4")]
+    public void LeavingARifleLayerGunEmptiesTheUpperBody(string owned)
+    {
+        GameObject player = City(owned);
+        Play.Click("Btn_Fist");
+        Play.Wait(0.5f);
+        player.GetComponent<WeaponHandler>().FncEquipWeapon(2);
+        Play.Wait(0.5f);
+        Assert.True(player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(1).IsName("Empty"));
+        Assert.Empty(EngineHost.Errors);
+    }
+
     /// <summary>WeaponHandler.FncAim toggles only from the idle or aimed state, not while drawing or reloading.</summary>
     [Theory]
     [InlineData(0, 0f, 1, false)]
