@@ -134,8 +134,8 @@ public class CarAiPoint : MonoBehaviour
 
     void Move()
     {
-        // CurSpeed is metres moved per frame, not per second, so actual speed depends on frame
-        // rate.
+        // CurSpeed is metres moved per frame at 60 frames a second; Translate scales it by
+        // deltaTime so the actual speed is the same at any frame rate.
         if (CurSpeed <= MaxSpeed)
         {
             if (IsBraking == false && IsReversing == false)
@@ -181,27 +181,27 @@ public class CarAiPoint : MonoBehaviour
                     CurSpeed = Mathf.MoveTowards(CurSpeed, MaxSpeed * 0.3f, Acceleration * Time.deltaTime);
                 }
 
-                transform.Translate(Vector3.forward * CurSpeed);
+                transform.Translate(Vector3.forward * CurSpeed * Time.deltaTime * 60);
             }
 
             else if (IsBraking == true && IsReversing == false)
             {
                 // Braking slows five times faster than normal acceleration.
                 CurSpeed = Mathf.MoveTowards(CurSpeed, 0, Acceleration * 5 * Time.deltaTime);
-                transform.Translate(Vector3.forward * CurSpeed);
+                transform.Translate(Vector3.forward * CurSpeed * Time.deltaTime * 60);
             }
             else
             {
                 // Reversing backs up at up to 20% of MaxSpeed.
                 CurSpeed = Mathf.MoveTowards(CurSpeed, -MaxSpeed * 0.2f, Acceleration * Time.deltaTime);
-                transform.Translate(Vector3.forward * CurSpeed);
+                transform.Translate(Vector3.forward * CurSpeed * Time.deltaTime * 60);
             }
         }
         else
         {
             // A speed above MaxSpeed is never reduced here; the car keeps moving at half MaxSpeed
-            // per frame.
-            transform.Translate(Vector3.forward * MaxSpeed / 2);
+            // per 1/60 s.
+            transform.Translate(Vector3.forward * MaxSpeed / 2 * Time.deltaTime * 60);
         }
     }
 

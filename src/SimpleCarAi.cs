@@ -200,7 +200,7 @@ public class SimpleCarAi : MonoBehaviour
     void Move()
     {
         // Once CurSpeed exceeds MaxSpeed no speed update runs and the car moves at half MaxSpeed
-        // each frame.
+        // per 1/60 s.
         if (CurSpeed <= MaxSpeed)
         {
             if (!IsBraking && !IsReversing)
@@ -241,30 +241,30 @@ public class SimpleCarAi : MonoBehaviour
                     CurSpeed = Mathf.MoveTowards(CurSpeed, MaxSpeed * 0.3f, Acceleration * Time.deltaTime);
                 }
 
-                // Speed is distance per frame, not per second, so actual speed depends on frame
-                // rate.
-                transform.Translate(Vector3.forward * CurSpeed);
+                // Speed is distance per frame at 60 frames a second; scaled by deltaTime so the
+                // actual speed is the same at any frame rate.
+                transform.Translate(Vector3.forward * CurSpeed * Time.deltaTime * 60);
             }
             else if (IsBraking && !IsReversing)
             {
                 // Brakes five times faster than it accelerates.
                 CurSpeed = Mathf.MoveTowards(CurSpeed, 0, Acceleration * 5 * Time.deltaTime);
 
-                transform.Translate(Vector3.forward * CurSpeed);
+                transform.Translate(Vector3.forward * CurSpeed * Time.deltaTime * 60);
 
             }
             else
             {
                 // Reverses toward 20% of MaxSpeed backwards; with 0.4 that is -0.08 units per
-                // frame.
+                // 1/60 s.
                 CurSpeed = Mathf.MoveTowards(CurSpeed, -MaxSpeed * 0.2f, Acceleration * Time.deltaTime);
 
-                transform.Translate(Vector3.forward * CurSpeed);
+                transform.Translate(Vector3.forward * CurSpeed * Time.deltaTime * 60);
             }
         }
         else
         {
-            transform.Translate(Vector3.forward * MaxSpeed / 2);
+            transform.Translate(Vector3.forward * MaxSpeed / 2 * Time.deltaTime * 60);
         }
     }
 

@@ -50,6 +50,14 @@ public class CityTests
 
     static SimpleCarAiPointFollow Traffic() { return Object.FindObjectsOfType<SimpleCarAiPointFollow>().Single(c => c.PathPoint); }
 
+    /// <summary>Where the two cars that translate themselves are a second after the city loads, run at the given frame step.</summary>
+    static Vector3[] DrivenAt(float step)
+    {
+        City();
+        EngineHost.Run(1, step);
+        return new[] { "SimpleCarAi_Car", "CarAiPoint_Car" }.Select(n => GameObject.Find(n).transform.position).ToArray();
+    }
+
     #region Jobs
     [Fact]
     public void PedestriansWalkFallUnderTheCarAndDropMoneyForTheBank()
@@ -112,6 +120,10 @@ public class CityTests
             Assert.True(Vector3.Distance(starts[i], now) > 10, aiCars[i]);
             Assert.True(Vector3.Distance(centre, now) < 40, aiCars[i]);
         }
+        Assert.Empty(EngineHost.Errors);
+
+        Vector3[] at60 = DrivenAt(Play.Step), at30 = DrivenAt(2 * Play.Step);
+        for (int i = 0; i < at60.Length; i++) Assert.True(Vector3.Distance(at60[i], at30[i]) < 1);
         Assert.Empty(EngineHost.Errors);
     }
 
