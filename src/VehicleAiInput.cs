@@ -27,7 +27,8 @@ public class VehicleAiInput : MonoBehaviour
     public float RigidBodySpeed, CurSpeed;
 
     /// <summary>
-    /// Steer runs from -1 to 1; throttle follows CurSpeed, which goes negative while reversing.
+    /// Steer runs from -1 to 1; throttle follows CurSpeed, which goes negative while reversing,
+    /// except while WheelControl steers around an obstacle.
     /// </summary>
     public float m_targetSteer, m_targetThrottle, m_targetBrake;
 
@@ -276,10 +277,12 @@ public class VehicleAiInput : MonoBehaviour
             else if (IsBraking && !IsReversing && isColliding)
             {
                 WheelControl(CollidingObjectPos);
+                return;
             }
             else if (IsBraking && !IsReversing && !isColliding)
             {
                 WheelControl(CollidingObjectPos);
+                return;
             }
             else
             {

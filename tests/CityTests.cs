@@ -58,6 +58,15 @@ public class CityTests
         return new[] { "SimpleCarAi_Car", "CarAiPoint_Car" }.Select(n => GameObject.Find(n).transform.position).ToArray();
     }
 
+    /// <summary>A box across the front of a car, 4 ahead of its centre.</summary>
+    static GameObject Block(Transform car, string tag = "Untagged")
+    {
+        GameObject block = new GameObject("Block") { tag = tag };
+        block.transform.position = car.TransformPoint(new Vector3(-0.5f, 0.5f, 4));
+        block.AddComponent<BoxCollider>().size = new Vector3(4, 1, 3);
+        return block;
+    }
+
     #region Jobs
     [Fact]
     public void PedestriansWalkFallUnderTheCarAndDropMoneyForTheBank()
@@ -124,6 +133,11 @@ public class CityTests
 
         Vector3[] at60 = DrivenAt(Play.Step), at30 = DrivenAt(2 * Play.Step);
         for (int i = 0; i < at60.Length; i++) Assert.True(Vector3.Distance(at60[i], at30[i]) < 1);
+        VehicleAiInput input = GameObject.Find("VehicleAiInput_Car").GetComponent<VehicleAiInput>();
+        Block(input.transform);
+        Play.Wait(2 * Play.Step);
+        Assert.True(input.IsBraking && input.CurSpeed == 1);
+        Assert.Equal(0.1f, input.m_targetThrottle);
         Assert.Empty(EngineHost.Errors);
     }
 
