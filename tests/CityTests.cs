@@ -229,6 +229,8 @@ public class CityTests
         Assert.False(SceneManager.Instance.IsPlayerDriving);
         Assert.True(Shown("Pnl_CharacterControl"));
         Assert.True(Vector3.Distance(Player().position, bike.transform.position) < 3);
+        bike.GetComponent<VehicleScriptsHandler>().FncChangeToCivilianVehicle();
+        Assert.Equal(Tags.Vehicle, bike.tag);
         Assert.Empty(EngineHost.Errors);
     }
     #endregion
