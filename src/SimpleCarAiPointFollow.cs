@@ -355,9 +355,9 @@ public class SimpleCarAiPointFollow : MonoBehaviour
     void DrawSensors()
     {
         sensorFlag = 0;
-        // IsNearPlayer is rebuilt from scratch every scan. The side-sensor flags, however, persist
-        // unless their else branch runs.
+        // IsNearPlayer and the three front flags are rebuilt from scratch every scan.
         IsNearPlayer = false;
+        isMidSensor = isRightSensor = isLeftSensor = false;
 
         float sensitivity = 0f;
         Vector3 sensStartPos = transform.position;
@@ -502,6 +502,7 @@ public class SimpleCarAiPointFollow : MonoBehaviour
     {
         sensorFlag = 0;
         IsNearPlayer = false;
+        isRightSensor = isLeftSensor = false;
 
         float sensitivity = 0f;
         Vector3 sensStartPos = transform.position;

@@ -138,6 +138,14 @@ public class CityTests
         Play.Wait(2 * Play.Step);
         Assert.True(input.IsBraking && input.CurSpeed == 1);
         Assert.Equal(0.1f, input.m_targetThrottle);
+        car = Traffic();
+        GameObject block = Block(car.transform);
+        Play.Wait(2 * Play.Step);
+        Assert.True(car.IsBraking);
+        block.SetActive(false);
+        Block(car.transform, Tags.Ground);
+        Play.Wait(2 * Play.Step);
+        Assert.False(car.IsBraking);
         Assert.Empty(EngineHost.Errors);
     }
 
