@@ -77,7 +77,11 @@ public class VehicleHandler : MonoBehaviour
                 curPathPoint = 0;
                 if (RespawnInsteadLoop)
                 {
+                    // The controller is off for the teleport, or its next Move would put the
+                    // vehicle back.
+                    characterController.enabled = false;
                     gameObject.transform.position = pathPoints[curPathPoint].transform.position;
+                    characterController.enabled = true;
                 }
             }
         }
