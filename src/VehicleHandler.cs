@@ -84,6 +84,8 @@ public class VehicleHandler : MonoBehaviour
                     characterController.enabled = true;
                 }
             }
+            // The move below heads for the new target, not the one just reached.
+            lookPos = new Vector3(pathPoints[curPathPoint].position.x, transform.position.y, pathPoints[curPathPoint].position.z);
         }
 
         var direction = (lookPos - transform.position).normalized;
