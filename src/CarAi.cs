@@ -304,7 +304,7 @@ public class CarAi : MonoBehaviour
                 // the turning side so the car never drives straight into it.
                 if (sensitivity == 0)
                 {
-                    if (hit.normal.x < 0)
+                    if (transform.InverseTransformDirection(hit.normal).x < 0)
                     {
                         sensitivity = -1f;
                     }

@@ -162,7 +162,7 @@ public class SimpleCarAi : MonoBehaviour
                 switch (FinalPointDecision)
                 {
                     case EndPointDecision.Loop:
-                        nextPathPoint = 1;
+                        nextPathPoint = (curPathPoint + 1) % pathPoints.Length;
                         break;
 
                     case EndPointDecision.ReverseLoop:
