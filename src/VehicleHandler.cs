@@ -77,9 +77,15 @@ public class VehicleHandler : MonoBehaviour
                 curPathPoint = 0;
                 if (RespawnInsteadLoop)
                 {
+                    // The controller is off for the teleport, or its next Move would put the
+                    // vehicle back.
+                    characterController.enabled = false;
                     gameObject.transform.position = pathPoints[curPathPoint].transform.position;
+                    characterController.enabled = true;
                 }
             }
+            // The move below heads for the new target, not the one just reached.
+            lookPos = new Vector3(pathPoints[curPathPoint].position.x, transform.position.y, pathPoints[curPathPoint].position.z);
         }
 
         var direction = (lookPos - transform.position).normalized;

@@ -50,6 +50,23 @@ public class CityTests
 
     static SimpleCarAiPointFollow Traffic() { return Object.FindObjectsOfType<SimpleCarAiPointFollow>().Single(c => c.PathPoint); }
 
+    /// <summary>Where the two cars that translate themselves are a second after the city loads, run at the given frame step.</summary>
+    static Vector3[] DrivenAt(float step)
+    {
+        City();
+        EngineHost.Run(1, step);
+        return new[] { "SimpleCarAi_Car", "CarAiPoint_Car" }.Select(n => GameObject.Find(n).transform.position).ToArray();
+    }
+
+    /// <summary>A box across the front of a car, 4 ahead of its centre.</summary>
+    static GameObject Block(Transform car, string tag = "Untagged")
+    {
+        GameObject block = new GameObject("Block") { tag = tag };
+        block.transform.position = car.TransformPoint(new Vector3(-0.5f, 0.5f, 4));
+        block.AddComponent<BoxCollider>().size = new Vector3(4, 1, 3);
+        return block;
+    }
+
     #region Jobs
     [Fact]
     public void PedestriansWalkFallUnderTheCarAndDropMoneyForTheBank()
@@ -112,6 +129,23 @@ public class CityTests
             Assert.True(Vector3.Distance(starts[i], now) > 10, aiCars[i]);
             Assert.True(Vector3.Distance(centre, now) < 40, aiCars[i]);
         }
+        Assert.Empty(EngineHost.Errors);
+
+        Vector3[] at60 = DrivenAt(Play.Step), at30 = DrivenAt(2 * Play.Step);
+        for (int i = 0; i < at60.Length; i++) Assert.True(Vector3.Distance(at60[i], at30[i]) < 1);
+        VehicleAiInput input = GameObject.Find("VehicleAiInput_Car").GetComponent<VehicleAiInput>();
+        Block(input.transform);
+        Play.Wait(2 * Play.Step);
+        Assert.True(input.IsBraking && input.CurSpeed == 1);
+        Assert.Equal(0.1f, input.m_targetThrottle);
+        car = Traffic();
+        GameObject block = Block(car.transform);
+        Play.Wait(2 * Play.Step);
+        Assert.True(car.IsBraking);
+        block.SetActive(false);
+        Block(car.transform, Tags.Ground);
+        Play.Wait(2 * Play.Step);
+        Assert.False(car.IsBraking);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -203,6 +237,8 @@ public class CityTests
         Assert.False(SceneManager.Instance.IsPlayerDriving);
         Assert.True(Shown("Pnl_CharacterControl"));
         Assert.True(Vector3.Distance(Player().position, bike.transform.position) < 3);
+        bike.GetComponent<VehicleScriptsHandler>().FncChangeToCivilianVehicle();
+        Assert.Equal(Tags.Vehicle, bike.tag);
         Assert.Empty(EngineHost.Errors);
     }
     #endregion
