@@ -337,12 +337,12 @@ public class VehicleScriptsHandler : MonoBehaviour {
 		this.gameObject.tag = "Vehicle"; 
 		Smoke.SetActive (false);
 
+		//Disable the audio component
+		if (vehicleAudioScript) vehicleAudioScript.enabled = false;
+
 		//If there is an vehicle Physics script
 		if (vehicleDriverHandlerScript) 
 		{
-			//Disable the audio component
-			vehicleAudioScript.enabled = false;
-
 			// Only vehicles with a VehicleDriverHandler have audioHolder assigned, so it is
 			// handled inside this check.
 			audioHolder.SetActive (false);
