@@ -28,8 +28,7 @@ public class BrakeTrigger : MonoBehaviour
             {
                 GetComponentInParent<VehicleAiInput>().IsBraking = true;
 
-                var temp= transform.InverseTransformPoint(other.transform.position);
-                GetComponentInParent<VehicleAiInput>().CollidingObjectPos = temp;
+                GetComponentInParent<VehicleAiInput>().CollidingObjectPos = transform.InverseTransformPoint(other.transform.position);
             }
         }
 

@@ -50,7 +50,7 @@ public class BulletHandler : MonoBehaviour {
 							damageHandlerScript.FncApplyDamage(Damage);
 						}
 						if(hit.collider.tag == "Ground" || hit.collider.tag == "Building") {
-							GameObject bulletHole = (GameObject)Instantiate(SceneManager.Instance.BulletHole, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
+							Instantiate(SceneManager.Instance.BulletHole, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
 						}
 					}
 				}
@@ -68,7 +68,7 @@ public class BulletHandler : MonoBehaviour {
 						damageHandlerScript.FncShowBlood(hitEnemy);
 					}
 					if(hitEnemy.collider.tag == "Ground" || hitEnemy.collider.tag == "Building") {
-						GameObject enemyBulletHole = (GameObject)Instantiate(SceneManager.Instance.BulletHole, hitEnemy.point, Quaternion.FromToRotation(Vector3.up, hitEnemy.normal));
+						Instantiate(SceneManager.Instance.BulletHole, hitEnemy.point, Quaternion.FromToRotation(Vector3.up, hitEnemy.normal));
 					}
 				}
 			}

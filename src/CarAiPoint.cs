@@ -426,8 +426,7 @@ public class CarAiPoint : MonoBehaviour
 
             // The obstacle position is taken in this car's local space so its x sign tells which
             // side it is on.
-            var temp = transform.InverseTransformPoint(other.transform.position);
-            WheelControl(temp);
+            WheelControl(transform.InverseTransformPoint(other.transform.position));
         }
 
 

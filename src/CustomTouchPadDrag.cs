@@ -26,10 +26,8 @@ public class CustomTouchPadDrag : MonoBehaviour, IDragHandler {
     }
 
     void Update () {
-        Vector2 dragDir = new Vector2(0, 0);
-
         // Holds only the last OnDrag delta received since the previous frame.
-        dragDir = dragDelta;
+        Vector2 dragDir = dragDelta;
 
         if (SceneManager.Instance.IsPlayerAiming)
         {

@@ -51,7 +51,7 @@ public class DamageHandler : MonoBehaviour {
 				this.GetComponent<Animator>().SetBool(HashIds.Instance.BoolDead, true);
 				// Random.Range with int bounds excludes the max, so the index stays inside
 				// HurtSounds; an empty array throws here.
-				int clip = (int)Random.Range(0, HurtSounds.Length);
+				int clip = Random.Range(0, HurtSounds.Length);
 				audioSource.PlayOneShot(HurtSounds[clip]);
 				// Ground blood appears 1.5 s after death, placed at the CoM's x and z by
 				// CustomTimer.
@@ -92,7 +92,7 @@ public class DamageHandler : MonoBehaviour {
 			// A non-lethal hit clears isDead, so a revived target that dies again reports a second
 			// death.
 			isDead = false;
-			int clip = (int)Random.Range(0, HurtSounds.Length);
+			int clip = Random.Range(0, HurtSounds.Length);
 			audioSource.PlayOneShot(HurtSounds[clip]);
 			if(this.gameObject.tag == "Pedestrian") {
 				if(Application.loadedLevelName == "S1_GamePlay City" || Application.loadedLevelName == "S1_GamePlay Mission 3" || UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "S1_GamePlay City" || UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "S1_GamePlay Mission 3") {
@@ -102,8 +102,7 @@ public class DamageHandler : MonoBehaviour {
 			if(this.gameObject.tag == "Enemy") {
 				if(Application.loadedLevelName == "S1_GamePlay City" || Application.loadedLevelName == "S1_GamePlay Mission 3" || UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "S1_GamePlay City" || UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "S1_GamePlay Mission 3") {
 					this.GetComponent<EnemyHandler>().FncLookAtPlayer();
-					GameObject[] Enemies = null;
-					Enemies = GameObject.FindGameObjectsWithTag("Enemy");
+					GameObject[] Enemies = GameObject.FindGameObjectsWithTag("Enemy");
 					for(int i=0; i<Enemies.Length; i++) {
 						// Dead enemies are skipped so only living ones turn toward the player.
 						if(Enemies[i] != this.gameObject && Enemies[i].GetComponent<DamageHandler>().CurrentHealth > 0) {
@@ -117,8 +116,7 @@ public class DamageHandler : MonoBehaviour {
 		// again, even on death.
 		if(this.gameObject.tag == "Enemy") {
 			if(Application.loadedLevelName == "S1_GamePlay City" || Application.loadedLevelName == "S1_GamePlay Mission 3" || UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "S1_GamePlay City" || UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "S1_GamePlay Mission 3") {
-				GameObject[] Enemies = null;
-				Enemies = GameObject.FindGameObjectsWithTag("Enemy");
+				GameObject[] Enemies = GameObject.FindGameObjectsWithTag("Enemy");
 				for(int i=0; i<Enemies.Length; i++) {
 					if(Enemies[i] != this.gameObject && Enemies[i].GetComponent<DamageHandler>().CurrentHealth > 0) {
 						Enemies[i].GetComponent<EnemyHandler>().FncLookAtPlayer();
@@ -133,7 +131,7 @@ public class DamageHandler : MonoBehaviour {
 		// Blood spray is shown only while health is above zero, so a killing shot given damage
 		// first shows none.
 		if(CurrentHealth > 0) {
-			GameObject blood = (GameObject)Instantiate(BloodFx, hit.point, hit.transform.rotation);
+			GameObject blood = Instantiate(BloodFx, hit.point, hit.transform.rotation);
 			Destroy (blood, 2.0f);
 		}
 	}
@@ -159,7 +157,7 @@ public class DamageHandler : MonoBehaviour {
 		if(CurrentHealth <= 0 && !isDead) {
 			isDead = true;
 			this.GetComponent<Animator>().SetBool(HashIds.Instance.BoolDead, true);
-			int clip = (int)Random.Range(0, HurtSounds.Length);
+			int clip = Random.Range(0, HurtSounds.Length);
 			audioSource.PlayOneShot(HurtSounds[clip]);
 			bloodTimer = 1.5f;
 			if(this.gameObject.tag == "Pedestrian") {

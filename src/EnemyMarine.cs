@@ -484,7 +484,7 @@ public class EnemyMarine : MonoBehaviour
         if (Bullet)
         {
             Vector3 spawnPos = EnemyBulletSpawner.transform.position;
-            GameObject bulletTemp = Instantiate(Bullet, spawnPos, EnemyBulletSpawner.gameObject.transform.rotation) as GameObject;
+            GameObject bulletTemp = Instantiate(Bullet, spawnPos, EnemyBulletSpawner.transform.rotation);
             // Adds a small random tilt to the spawner's forward; with Spread 10 each part is up to
             // ±0.01 plus Offset*0.001.
             bulletTemp.transform.forward = EnemyBulletSpawner.transform.forward + new Vector3(Random.Range(-Spread, Spread) + Offset.x, Random.Range(-Spread, Spread) + Offset.y, Random.Range(-Spread, Spread)) * 0.001f;

@@ -62,8 +62,7 @@ public class RagdollHandler : MonoBehaviour
             {
                 // Random.Range with integers excludes 5, so values 1 to 4 drop money, which is a
                 // 4-in-5 chance.
-                int idxMoney = Random.Range(0, 5);
-                if(idxMoney != 0)
+                if(Random.Range(0, 5) != 0)
                 {
                     // Unparenting first keeps the money in place when this object is deactivated.
                     Money.transform.parent = null;

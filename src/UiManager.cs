@@ -1019,8 +1019,7 @@ public class UiManager : MonoBehaviour {
 	/// </summary>
 	public void FncIncreaseMoneyInBank(int moneyEarned)
 	{
-		int tempGoldInBank;
-		tempGoldInBank = PlayerPrefs.GetInt ("MoneyInBank");
+		int tempGoldInBank = PlayerPrefs.GetInt ("MoneyInBank");
 		tempGoldInBank += moneyEarned;
 		PlayerPrefs.SetInt ("MoneyInBank", tempGoldInBank);
 		tempGoldInBank = PlayerPrefs.GetInt ("MoneyInBank");

@@ -420,8 +420,7 @@ public class VehicleAiInput : MonoBehaviour
             isColliding = true;
             IsBraking = true;
 
-            Vector3 otherRelDirection = transform.InverseTransformPoint(other.transform.position);
-            CollidingObjectPos = otherRelDirection;
+            CollidingObjectPos = transform.InverseTransformPoint(other.transform.position);
         }
 
         //Player is detected

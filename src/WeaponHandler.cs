@@ -370,8 +370,7 @@ public class WeaponHandler : MonoBehaviour
     {
         // An empty pool returns null, which cancels the shot together with its sound.
         Transform bulletSpawn = Weapons[weaponId].BulletSpawner;
-        GameObject bullet = null;
-        bullet = ObjectPooler.Instance.GetPlayerBullet();
+        GameObject bullet = ObjectPooler.Instance.GetPlayerBullet();
         if (bullet == null)
             return;
         bullet.transform.position = bulletSpawn.position;
@@ -390,8 +389,7 @@ public class WeaponHandler : MonoBehaviour
         // the fire sound.
         if (equippedWeaponId == 3)
         {
-            GameObject bullet2 = null;
-            bullet2 = ObjectPooler.Instance.GetPlayerBullet();
+            GameObject bullet2 = ObjectPooler.Instance.GetPlayerBullet();
             if (bullet2 == null)
                 return;
             bullet2.transform.position = bulletSpawn.position;
