@@ -51,28 +51,28 @@ public class ButtonPressedDown : MonoBehaviour, IPointerEnterHandler, IPointerEx
     {
         isPointerOver = true;
 
-        Info();
+        ApplyButtonState();
     }
 
     public void OnPointerExit(PointerEventData data)
     {
         isPointerOver = false;
 
-        Info();
+        ApplyButtonState();
     }
 
     public void OnPointerDown(PointerEventData data)
     {
         isPointerDown = true;
 
-        Info();
+        ApplyButtonState();
     }
 
     public void OnPointerUp(PointerEventData data)
     {
         isPointerDown = false;
 
-        Info();
+        ApplyButtonState();
     }
 
     /// <summary>
@@ -111,7 +111,7 @@ public class ButtonPressedDown : MonoBehaviour, IPointerEnterHandler, IPointerEx
     /// over the button and held, so sliding off or lifting turns it off. While paused, every action
     /// is forced off.
     /// </summary>
-    private void Info()
+    private void ApplyButtonState()
     {
         if (!UiManager.Instance.IsGamePaused)
         {

@@ -85,26 +85,26 @@ public class MissionManager : MonoBehaviour
 
 
 				/* Move PLAYER to the saved Immortal position or to the HOSPITAL... */
-			Immortal[] ImmortalObj0f = FindObjectsOfType<Immortal>();
-			for (int i = 0; i < ImmortalObj0f.Length;i++)
+			Immortal[] immortalObjects = FindObjectsOfType<Immortal>();
+			for (int i = 0; i < immortalObjects.Length;i++)
 			{
 				// Only Immortal objects without an AudioSource count as return markers. Each one
 				// is destroyed once used, so the player is moved only once per marker.
-				if (ImmortalObj0f[i].GetComponent<AudioSource>() == false)
+				if (immortalObjects[i].GetComponent<AudioSource>() == false)
 				{
 					// If the last mission passed, the player returns to the marker's pose.
 					// Otherwise the player goes to the hospital.
 					if (PlayerPrefs.GetInt("IsMissionPassed") == 1)
 					{
-						player.transform.position = ImmortalObj0f[i].transform.position;
-						player.transform.rotation = ImmortalObj0f[i].transform.rotation;
-						Destroy(ImmortalObj0f[i].gameObject);
+						player.transform.position = immortalObjects[i].transform.position;
+						player.transform.rotation = immortalObjects[i].transform.rotation;
+						Destroy(immortalObjects[i].gameObject);
 						mainCamera.transform.position = player.transform.Find("Cube_VehicleCameraPos").transform.position;
 
 					}else{
 						player.transform.position = SceneManager.Instance.PlayerHospitalTrfm.position;
 						player.transform.rotation = SceneManager.Instance.PlayerHospitalTrfm.rotation;
-						Destroy(ImmortalObj0f[i].gameObject);
+						Destroy(immortalObjects[i].gameObject);
 						mainCamera.transform.position = player.transform.Find("Cube_VehicleCameraPos").transform.position;
 
 					}

@@ -227,10 +227,10 @@ public class PedestrianAi : MonoBehaviour
                 }
             }
 
-            Vector3 moveSomehow = (targetPoint - transform.position).normalized;
+            Vector3 moveDiff = (targetPoint - transform.position).normalized;
             // Lerping the direction smooths turns; with TurnSpeed 10 at 60 fps each frame moves
             // about a sixth of the way.
-            moveDirection = Vector3.Lerp(moveDirection, moveSomehow, Time.deltaTime * TurnSpeed);
+            moveDirection = Vector3.Lerp(moveDirection, moveDiff, Time.deltaTime * TurnSpeed);
 
             characterController.Move(moveDirection * Speed * Time.deltaTime);
             // The integer must match the Animator parameter "CivilianAnimState": 0 idle, 1 walk, 2

@@ -182,11 +182,11 @@ public class VehicleAiInput : MonoBehaviour
         Vector3 tempMidPointPos = new Vector3(pathMidPoint.position.x, 0, pathMidPoint.position.z);
         Vector3 tempVehicleForwardPos = new Vector3(transform.forward.x, 0, transform.forward.z);
         Vector3 toMidPointDirection = (tempMidPointPos - tempVehiclePos).normalized;
-        float dirDot = Vector3.Angle(toMidPointDirection, tempVehicleForwardPos);
+        float midPointAngle = Vector3.Angle(toMidPointDirection, tempVehicleForwardPos);
 
         // Between 2 and 150 degrees off the mid point the car steers toward the path line;
         // otherwise it aims at the target directly.
-        if (dirDot > 2 && dirDot < 150)
+        if (midPointAngle > 2 && midPointAngle < 150)
         {
             Vector3 relativeMidVector = transform.InverseTransformPoint(new Vector3(pathMidPoint.position.x, transform.position.y, pathMidPoint.position.z));
             newSteer = (relativeMidVector.x / relativeMidVector.magnitude);
@@ -241,17 +241,17 @@ public class VehicleAiInput : MonoBehaviour
                 Vector3 tempVehicleForwardPos = new Vector3(transform.forward.x, 0, transform.forward.z);
 
                 Vector3 toTargetPointDirection = (tempTargetPos - tempVehiclePos).normalized;
-                float toTargetDot = Vector3.Angle(toTargetPointDirection, tempVehicleForwardPos);
+                float toTargetAngle = Vector3.Angle(toTargetPointDirection, tempVehicleForwardPos);
 
                 Vector3 toNextPointDirection = (tempNextTargetPos - tempVehiclePos).normalized;
-                float toNextDot = Vector3.Angle(toNextPointDirection, tempVehicleForwardPos);
+                float toNextAngle = Vector3.Angle(toNextPointDirection, tempVehicleForwardPos);
 
 
                 // Full speed only while the target is within 10 degrees ahead and the next point
                 // isn't a sharp turn, or the turn is still beyond TargetDetectDist.
-                if (toTargetDot < 10)
+                if (toTargetAngle < 10)
                 {
-                    if (toNextDot > 20)
+                    if (toNextAngle > 20)
                     {
                         if (Vector3.Distance(tempVehiclePos, tempTargetPos) <= TargetDetectDist)
                         {

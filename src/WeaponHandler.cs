@@ -14,11 +14,11 @@ public class WeaponHandler : MonoBehaviour
 
     #region Private Variables
     /// <summary>
-    /// Weapons slots are 0 fist, 1 bat, 2 pistol, 3 shotgun, 4 rifle, so rifleId points at the
-    /// shotgun and the rifle is rifleId + 1.
+    /// Weapons slots are 0 fist, 1 bat, 2 pistol, 3 shotgun, 4 rifle, so the rifle is
+    /// shotgunId + 1.
     /// </summary>
     private int pistolId = 2;
-    private int rifleId = 3;
+    private int shotgunId = 3;
 
     private Animator animator;
     private AudioSource audiosource;
@@ -193,7 +193,7 @@ public class WeaponHandler : MonoBehaviour
             {
                 // The shotgun shares rifleBulletsFired with the rifle.
                 rifleBulletsFired++;
-                if (rifleBulletsFired <= Weapons[rifleId].ClipSize)
+                if (rifleBulletsFired <= Weapons[shotgunId].ClipSize)
                 {
                     animator.SetTrigger(hash.TriggerShoot);
                 }
@@ -201,7 +201,7 @@ public class WeaponHandler : MonoBehaviour
                 {
                     rifleBulletsFired = 0;
                     animator.SetTrigger(hash.TriggerReload);
-                    audiosource.PlayOneShot(Weapons[rifleId].ReloadSound);
+                    audiosource.PlayOneShot(Weapons[shotgunId].ReloadSound);
                 }
             }
         }
@@ -219,7 +219,7 @@ public class WeaponHandler : MonoBehaviour
                 animator.GetCurrentAnimatorStateInfo(1).fullPathHash == hash.StateRifleFire)
                 {
                     rifleBulletsFired++;
-                    if (rifleBulletsFired <= Weapons[rifleId + 1].ClipSize)
+                    if (rifleBulletsFired <= Weapons[shotgunId + 1].ClipSize)
                     {
                         animator.SetBool(hash.BoolShoot, true);
                     }
@@ -227,7 +227,7 @@ public class WeaponHandler : MonoBehaviour
                     {
                         rifleBulletsFired = 0;
                         animator.SetTrigger(hash.TriggerReload);
-                        audiosource.PlayOneShot(Weapons[rifleId + 1].ReloadSound);
+                        audiosource.PlayOneShot(Weapons[shotgunId + 1].ReloadSound);
                     }
                 }
             }
@@ -334,15 +334,15 @@ public class WeaponHandler : MonoBehaviour
         }
         if (isRifleEquipped)
         {
-            if (Weapons[rifleId].Bullet)
+            if (Weapons[shotgunId].Bullet)
             {
                 if (equippedWeaponId == 3)
                 {
-                    BulletFireCommonCode(rifleId);
+                    BulletFireCommonCode(shotgunId);
                 }
                 if (equippedWeaponId == 4)
                 {
-                    BulletFireCommonCode(rifleId + 1);
+                    BulletFireCommonCode(shotgunId + 1);
                 }
             }
             else
@@ -434,10 +434,10 @@ public class WeaponHandler : MonoBehaviour
                 Pistol(pistolId, false);
                 break;
             case 3:   // Shotgun
-                Shotgun(rifleId, false);
+                Shotgun(shotgunId, false);
                 break;
             case 4:   // Rifle
-                Rifle(rifleId + 1, false);
+                Rifle(shotgunId + 1, false);
                 break;
         }
 
@@ -453,10 +453,10 @@ public class WeaponHandler : MonoBehaviour
                 Pistol(pistolId, true);
                 break;
             case 3: // Shotgun
-                Shotgun(rifleId, true);
+                Shotgun(shotgunId, true);
                 break;
             case 4: // Rifle
-                Rifle(rifleId + 1, true);
+                Rifle(shotgunId + 1, true);
                 break;
         }
 
