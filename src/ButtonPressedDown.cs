@@ -28,7 +28,7 @@ public class ButtonPressedDown : MonoBehaviour, IPointerEnterHandler, IPointerEx
 
     /// <summary>
     /// The fire and sprint references are set only when an object tagged Player exists at Start.
-    /// Info and the double tap call them without a check.
+    /// ApplyButtonState and the double tap call them without a check.
     /// </summary>
     private void Start()
     {
