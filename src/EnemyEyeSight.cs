@@ -28,12 +28,12 @@ public class EnemyEyeSight : MonoBehaviour
                 if (hit.transform.tag == "Player")
                 {
                     //Player is detected, send state
-                    enemyHandlerScript.FncEnemyWarnState(2);
+                    enemyHandlerScript.FncEnemyWarnState(Values.EnemySeePlayer);
                 }
                 else
                 {
                     //Player is not detected, obstacles
-                    enemyHandlerScript.FncEnemyWarnState(0);
+                    enemyHandlerScript.FncEnemyWarnState(Values.EnemyCannotSeePlayer);
                 }
             }
         }
@@ -45,7 +45,7 @@ public class EnemyEyeSight : MonoBehaviour
         if (other.GetComponent<TPSCharacter>())
         {
             //Player is not detected
-            enemyHandlerScript.FncEnemyWarnState(0);
+            enemyHandlerScript.FncEnemyWarnState(Values.EnemyCannotSeePlayer);
         }
     }
 }

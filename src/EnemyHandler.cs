@@ -133,11 +133,11 @@ public class EnemyHandler : MonoBehaviour
         // Only state 2 does per-frame work. States 0 and 1 react once, inside FncEnemyWarnState.
         switch (enemyWarnState)
         {
-            case 0:
+            case Values.EnemyCannotSeePlayer:
                 break;
-            case 1:
+            case Values.EnemyWarned:
                 break;
-            case 2:
+            case Values.EnemySeePlayer:
                 UpdatePlayerDetected();
                 break;
             default:
@@ -329,12 +329,12 @@ public class EnemyHandler : MonoBehaviour
 
         switch (enemyWarnState)
         {
-            case 0:
+            case Values.EnemyCannotSeePlayer:
                 PlayerNotInSight();
                 break;
-            case 1:
+            case Values.EnemyWarned:
                 break;
-            case 2:
+            case Values.EnemySeePlayer:
                 PlayerInSight();
                 break;
             default:

@@ -167,8 +167,8 @@ public class EnemyMarine : MonoBehaviour
         if (IsSoldierAlive)
         {
             distanceFromPlayer = Vector3.Distance(transform.position, player.transform.position);
-            if (distanceFromPlayer <= PlayerDetectDistance) soldierWarnState = 2;
-            else if (soldierWarnState == 2) soldierWarnState = 0;
+            if (distanceFromPlayer <= PlayerDetectDistance) soldierWarnState = Values.EnemySeePlayer;
+            else if (soldierWarnState == Values.EnemySeePlayer) soldierWarnState = Values.EnemyCannotSeePlayer;
             if (IsSoldierWarned)
             {
                 timeTillAlertCoolDown += Time.deltaTime;
@@ -183,20 +183,20 @@ public class EnemyMarine : MonoBehaviour
 
             switch (soldierWarnState)
             {
-                case 0:
+                case Values.EnemyCannotSeePlayer:
                     UpdatePlayerUndetected();
                     IsPlayerDetected = false;
                     isShootingOn = false;
 
                     break;
-                case 1:
+                case Values.EnemyWarned:
                     UpdateSoldierWarned();
                     IsPlayerDetected = false;
                     IsSoldierWarned = true;
                     isShootingOn = false;
 
                     break;
-                case 2:
+                case Values.EnemySeePlayer:
                     UpdatePlayerDetected();
                     IsPlayerDetected = true;
                     IsSoldierWarned = false;
@@ -276,7 +276,7 @@ public class EnemyMarine : MonoBehaviour
         else
         {
             //Reset states
-            soldierWarnState = 0;
+            soldierWarnState = Values.EnemyCannotSeePlayer;
             IsPlayerDetected = false;
         }
     }
@@ -450,10 +450,10 @@ public class EnemyMarine : MonoBehaviour
                 {
                     //Look for sleeping enemy and warn them
                     if (enemySoldiers[i].GetComponent<EnemyMarine>() != null &&
-                        enemySoldiers[i].GetComponent<EnemyMarine>().SoldierWarnState == 0 &&
+                        enemySoldiers[i].GetComponent<EnemyMarine>().SoldierWarnState == Values.EnemyCannotSeePlayer &&
                         !enemySoldiers[i].GetComponent<EnemyMarine>().IsSoldierWarned)
                     {
-                        enemySoldiers[i].GetComponent<EnemyMarine>().FncSoldierWarnState(1);
+                        enemySoldiers[i].GetComponent<EnemyMarine>().FncSoldierWarnState(Values.EnemyWarned);
                     }
                 }
             }
@@ -507,7 +507,7 @@ public class EnemyMarine : MonoBehaviour
         IsSoldierAlive = true;
         IsPlayerDetected = false;
         isShootingOn = false;
-        soldierWarnState = 0;
+        soldierWarnState = Values.EnemyCannotSeePlayer;
         animation.PlayQueued(idleAnims[randIdleAnim]);
         timethink = 0;
     }

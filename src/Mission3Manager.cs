@@ -89,7 +89,7 @@ public class Mission3Manager : MonoBehaviour
 
             // A pass pays 1000 at once, while a fail shows its screen only after 5 s through
             // timerLoadScene.
-            MissionCompleteAction(1000);
+            MissionCompleteAction(Values.PrizeMission3);
         }
         else
         {

@@ -300,7 +300,7 @@ public class MissionManager : MonoBehaviour
 					FncMissionStarterHide(true);
 
 					// Rewards are 200, 500 and 1000 for missions 1, 2 and 3.
-					MissionCompleteAction(200);
+					MissionCompleteAction(Values.PrizeMission1);
 
 				}else{}
 				break;
@@ -314,7 +314,7 @@ public class MissionManager : MonoBehaviour
 					FncMissionStarterHide(true);
 					directionalArrowScript.FncFindTarget(null);
 
-					MissionCompleteAction(500);
+					MissionCompleteAction(Values.PrizeMission2);
 					UiManager.Instance.FncVehicleDrive(false);
 
 				}else{
@@ -325,7 +325,7 @@ public class MissionManager : MonoBehaviour
 				if (isMissionPassed)
 				{
 					enemiesKilled = 0;
-					MissionCompleteAction(1000);
+					MissionCompleteAction(Values.PrizeMission3);
 
 				}else{
 					

@@ -710,7 +710,7 @@ public class UiManager : MonoBehaviour {
 
             // Level buttons 1 to 19 unlock when their index is at most UnlockedLevelId. Child 1 of
             // each button is its lock overlay. Button 0 is always unlocked.
-            for (int i = 1; i < 20; i++)
+            for (int i = 1; i < Values.NumberOfLevels; i++)
             {
                 if (i <= PlayerPrefs.GetInt("UnlockedLevelId"))
                 {
@@ -854,7 +854,7 @@ public class UiManager : MonoBehaviour {
 			txtResult.text = "PACKAGE DELIVERY";
 			txtMissionDetail.text = "I want you to deliver a package for me. You will find the location of package on map. Go get it and deliver it at the desired location.";
 			txtReward.text = "REWARD";
-			txtRewardValue.text = 200.ToString();
+			txtRewardValue.text = Values.PrizeMission1.ToString();
 			ShowMissionObjects (true, 1);
 			break;
 		case 2:
@@ -862,14 +862,14 @@ public class UiManager : MonoBehaviour {
 			txtResult.text = "VEHICLE DELIVERY";
 			txtMissionDetail.text = "Hey man! my clients need a car. I don't know how but find this car and deliver it to the client.";
 			txtReward.text = "REWARD";
-			txtRewardValue.text = 500.ToString();
+			txtRewardValue.text = Values.PrizeMission2.ToString();
 			ShowMissionObjects (true, 2);
 			break;
 		case 3:
 			txtResult.text = "GANG WAR";
 			txtMissionDetail.text = "Listen man! we finally traced the notorious gangsters threatening the city. I want you to teach them a lesson they won't forget, wipe them out.";
 			txtReward.text = "REWARD";
-			txtRewardValue.text = 1000.ToString();
+			txtRewardValue.text = Values.PrizeMission3.ToString();
 			ShowMissionObjects (true, 3);
 			break;
 		default:
@@ -930,19 +930,19 @@ public class UiManager : MonoBehaviour {
 				txtResult.text = "PACKAGE DELIVERY";
 				txtMissionDetail.text = "Thanks man, we really needed this item. Here's your money, good bye.";
 				txtReward.text = "Money Earned";
-				txtRewardValue.text = 200.ToString();
+				txtRewardValue.text = Values.PrizeMission1.ToString();
 				break;
 			case 2:
 				txtResult.text = "VEHICLE DELIVERY";
 				txtMissionDetail.text = "You just reached on time, we were about to leave. Here take your money and get out.";
 				txtReward.text = "Money Earned";
-				txtRewardValue.text = 500.ToString();
+				txtRewardValue.text = Values.PrizeMission2.ToString();
 				break;
 			case 3:
 				txtResult.text = "GANG WAR";
 				txtMissionDetail.text = "Hey man, you saved our lives. Thanks for cleaning the turf from those goons. Here is a small reward for your hard work.";
 				txtReward.text = "Money Earned";
-				txtRewardValue.text = 1000.ToString();
+				txtRewardValue.text = Values.PrizeMission3.ToString();
 				break;
 			default:
 				break;
@@ -1041,7 +1041,7 @@ public class UiManager : MonoBehaviour {
 			txtResult.text = "Gang War";
 			txtMissionDetail.text = "Hey man, you saved our lives. Thanks for cleaning the turf from those goons. Here is a small reward for your hard work.";
 			txtReward.text = "Money Earned";
-			txtRewardValue.text = 1000.ToString();
+			txtRewardValue.text = Values.PrizeMission3.ToString();
 		} else {
 			txtMissionComplete.text = "Mission Failed";
 			txtMissionComplete.text = "Mission";
@@ -1304,7 +1304,7 @@ public class UiManager : MonoBehaviour {
 			else
 			{
 				pnlBuyGun.SetActive(true);
-				for (int i = 0; i <= 4; i++) {
+				for (int i = 0; i <= Values.NumberOfGuns; i++) {
 					pnlBuyGun.transform.GetChild(i).gameObject.SetActive(false);
 				}
 				pnlBuyGun.transform.GetChild(gunId).gameObject.SetActive(true);
@@ -1319,7 +1319,7 @@ public class UiManager : MonoBehaviour {
 			else
 			{
 				pnlBuyGun.SetActive(true);
-				for (int i = 0; i <= 4; i++) {
+				for (int i = 0; i <= Values.NumberOfGuns; i++) {
 					pnlBuyGun.transform.GetChild(i).gameObject.SetActive(false);
 				}
 				pnlBuyGun.transform.GetChild(gunId).gameObject.SetActive(true);
@@ -1334,7 +1334,7 @@ public class UiManager : MonoBehaviour {
 			else
 			{
 				pnlBuyGun.SetActive(true);
-				for (int i = 0; i <= 4; i++) {
+				for (int i = 0; i <= Values.NumberOfGuns; i++) {
 					pnlBuyGun.transform.GetChild(i).gameObject.SetActive(false);
 				}
 				pnlBuyGun.transform.GetChild(gunId).gameObject.SetActive(true);
@@ -1349,7 +1349,7 @@ public class UiManager : MonoBehaviour {
 			else
 			{
 				pnlBuyGun.SetActive(true);
-				for (int i = 0; i <= 4; i++) {
+				for (int i = 0; i <= Values.NumberOfGuns; i++) {
 					pnlBuyGun.transform.GetChild(i).gameObject.SetActive(false);
 				}
 				pnlBuyGun.transform.GetChild(gunId).gameObject.SetActive(true);
@@ -1368,11 +1368,11 @@ public class UiManager : MonoBehaviour {
 	{
 		if (pnlWeaponStore.activeInHierarchy) {
 			txtMoneyInBank.text = "$ " + PlayerPrefs.GetInt("MoneyInBank");
-			GameObject.Find("Btn_Gun (1)").transform.GetChild(2).GetChild(0).GetComponent<Text>().text =  "$ " + 50;
-			GameObject.Find("Btn_Gun (2)").transform.GetChild(2).GetChild(0).GetComponent<Text>().text =  "$ " + 800;
-			GameObject.Find("Btn_Gun (3)").transform.GetChild(2).GetChild(0).GetComponent<Text>().text =  "$ " + 2200;
-			GameObject.Find("Btn_Gun (4)").transform.GetChild(2).GetChild(0).GetComponent<Text>().text =  "$ " + 4800;
-			for (int i = 0; i < 4; i++) {
+			GameObject.Find("Btn_Gun (1)").transform.GetChild(2).GetChild(0).GetComponent<Text>().text =  "$ " + Values.PriceGun1;
+			GameObject.Find("Btn_Gun (2)").transform.GetChild(2).GetChild(0).GetComponent<Text>().text =  "$ " + Values.PriceGun2;
+			GameObject.Find("Btn_Gun (3)").transform.GetChild(2).GetChild(0).GetComponent<Text>().text =  "$ " + Values.PriceGun3;
+			GameObject.Find("Btn_Gun (4)").transform.GetChild(2).GetChild(0).GetComponent<Text>().text =  "$ " + Values.PriceGun4;
+			for (int i = 0; i < Values.NumberOfGuns; i++) {
 				GameObject.Find ("Pnl_ContentGuns").transform.GetChild (i).GetChild (1).gameObject.SetActive (true);
 			}
 			if (PlayerPrefs.GetInt ("StateGun1") == 1) {
@@ -1420,18 +1420,18 @@ public class UiManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Spends the price and marks the gun owned only when the bank covers it. The prices of 50,
-	/// 800, 2200 and 4800 must match the labels in GunStateCheck. The independent ifs are safe
+	/// Spends the price and marks the gun owned only when the bank covers it. The prices are the
+	/// Values.PriceGun ones that GunStateCheck shows. The independent ifs are safe
 	/// because TempGunId keeps one value.
 	/// </summary>
 	void BuyGun()
 	{
 
 		if (PlayerPrefs.GetInt ("TempGunId") == 1) {
-			if(PlayerPrefs.GetInt("MoneyInBank") >= 50)
+			if(PlayerPrefs.GetInt("MoneyInBank") >= Values.PriceGun1)
 			{
 				GameObject.Find ("Pnl_ContentGuns").transform.GetChild (0).GetChild (1).gameObject.SetActive (false);
-				FncIncreaseMoneyInBank(-50);
+				FncIncreaseMoneyInBank(-Values.PriceGun1);
 				PlayerPrefs.SetInt ("StateGun1", 1);
 				pnlBuyGun.SetActive (false);
 				GunChange (1);
@@ -1443,10 +1443,10 @@ public class UiManager : MonoBehaviour {
 			}
 		}
 		if (PlayerPrefs.GetInt ("TempGunId") == 2) {
-			if(PlayerPrefs.GetInt("MoneyInBank") >= 800)
+			if(PlayerPrefs.GetInt("MoneyInBank") >= Values.PriceGun2)
 			{
 				GameObject.Find ("Pnl_ContentGuns").transform.GetChild (1).GetChild (1).gameObject.SetActive (false);
-				FncIncreaseMoneyInBank(-800);
+				FncIncreaseMoneyInBank(-Values.PriceGun2);
 				PlayerPrefs.SetInt ("StateGun2", 1);
 				pnlBuyGun.SetActive (false);
 				GunChange (2);
@@ -1458,10 +1458,10 @@ public class UiManager : MonoBehaviour {
 			}
 		}
 		if (PlayerPrefs.GetInt ("TempGunId") == 3) {
-			if(PlayerPrefs.GetInt("MoneyInBank") >= 2200)
+			if(PlayerPrefs.GetInt("MoneyInBank") >= Values.PriceGun3)
 			{
 				GameObject.Find ("Pnl_ContentGuns").transform.GetChild (2).GetChild (1).gameObject.SetActive (false);
-				FncIncreaseMoneyInBank(-2200);
+				FncIncreaseMoneyInBank(-Values.PriceGun3);
 				PlayerPrefs.SetInt ("StateGun3", 1);
 				pnlBuyGun.SetActive (false);
 				GunChange (3);
@@ -1473,10 +1473,10 @@ public class UiManager : MonoBehaviour {
 			}
 		}
 		if (PlayerPrefs.GetInt ("TempGunId") == 4) {
-			if(PlayerPrefs.GetInt("MoneyInBank") >= 4800)
+			if(PlayerPrefs.GetInt("MoneyInBank") >= Values.PriceGun4)
 			{
 				GameObject.Find ("Pnl_ContentGuns").transform.GetChild (3).GetChild (1).gameObject.SetActive (false);
-				FncIncreaseMoneyInBank(-4800);
+				FncIncreaseMoneyInBank(-Values.PriceGun4);
 				PlayerPrefs.SetInt ("StateGun4", 1);
 				pnlBuyGun.SetActive (false);
 				GunChange (4);
