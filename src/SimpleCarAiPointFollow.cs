@@ -259,16 +259,12 @@ public class SimpleCarAiPointFollow : MonoBehaviour
                 targetPointPosXZ = new Vector3(curTargetPoint.position.x, 0f, curTargetPoint.position.z);
                 nextTargetPointPosXZ = new Vector3(nextTargetPoint.position.x, 0f, nextTargetPoint.position.z);
 
-                //1.
                 dirToPathPoint = (targetPointPosXZ - transPosXZ).normalized;
                 
-                //2. 
                 dotVehicleDir = Vector3.Dot(dirToPathPoint, transform.forward);
 
                 // dot betwwn CurPath point forward and dir from A to B
-                //3.
                 dirFromAtoB = (nextTargetPointPosXZ - targetPointPosXZ).normalized;
-                //4.
                 dotFromAtoB = Vector3.Dot(dirFromAtoB, curTargetPoint.forward);
                 // Adaptive spe. when vehicle dir is almost same as path point forward dir
                 if (dotVehicleDir > 0.95f)

@@ -42,12 +42,12 @@ public class VehicleScriptsHandler : MonoBehaviour {
 
 
     //Needed to remove these scripts if they exsist
-	private EVP.VehicleController vehicleControllerScript;		//Existing Vehicle Physics script
-	private EVP.VehicleViewConfig vehicleViewConfigScript;	//Existing Vehicle Physics script
-	private EVP.VehicleAudio vehicleAudioScript;				//Existing Vehicle Physics script
-	private EVP.VehicleStandardInput vehicleStandardInputScript;	//Existing Vehicle Physics script
-	private EVP.VehicleTireEffects vehicleTireEffectsScript;		//Existing Vehicle Physics script
-	private EVP.RigidbodyPause rigidbodyPauseScript;				//Existing Vehicle Physics script
+	private EVP.VehicleController vehicleControllerScript;		//Edy's Vehicle Physics script
+	private EVP.VehicleViewConfig vehicleViewConfigScript;	//Edy's Vehicle Physics script
+	private EVP.VehicleAudio vehicleAudioScript;				//Edy's Vehicle Physics script
+	private EVP.VehicleStandardInput vehicleStandardInputScript;	//Edy's Vehicle Physics script
+	private EVP.VehicleTireEffects vehicleTireEffectsScript;		//Edy's Vehicle Physics script
+	private EVP.RigidbodyPause rigidbodyPauseScript;				//Edy's Vehicle Physics script
     private BikeHandler bikeHandlerScript;
     private PlayerCollisionDetector playerCollisionDetectorScript;
     private VehicleDriverHandler vehicleDriverHandlerScript;
